@@ -5,7 +5,6 @@ using BeastBreaker.Player;
 using Galnefen;
 using UnityEngine;
 using UnityEngine.UI;
-using DOTB;
 
 namespace BeastBreaker.UI
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DOTB;
 using BeastBreaker.Data;
 using BeastBreaker.UI.WeaponSelection;
 using Galnefen;

@@ -1,7 +1,6 @@
 using System;
 using BeastBreaker.UI.ArmorSelection;
 using UnityEngine;
-using DOTB;
 using BeastBreaker.Data;
 using UnityAsync;
 using BeastBreaker.Data.Equipment;

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Galnefen.Attributes;
-using Galnefen.UI;
 
 namespace BeastBreaker.DebugTools
 {

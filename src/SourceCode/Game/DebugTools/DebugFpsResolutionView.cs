@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Galnefen;
 using Galnefen.Attributes;
-using Galnefen.UI;
 
 namespace BeastBreaker.DebugTools
 {

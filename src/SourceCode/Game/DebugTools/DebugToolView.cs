@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Galnefen;
-using Galnefen.UI;
 
 namespace BeastBreaker.DebugTools
 {

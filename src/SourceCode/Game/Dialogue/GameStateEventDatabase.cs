@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Unity.Properties;
 using Unity.Serialization.Json;
 using UnityEngine;
-using Galnefen.Serialization;
 
 namespace BeastBreaker.Dialogue
 {

@@ -6,7 +6,6 @@ using Unity.Properties;
 using Unity.Serialization.Json;
 using Unity.Serialization.Json.Adapters;
 using UnityEngine;
-using Galnefen.Serialization;
 using Object = UnityEngine.Object;
 
 namespace BeastBreaker.Dialogue

@@ -1,7 +1,6 @@
 using BeastBreaker.AssetManagement;
 using BeastBreaker.Data;
 using BeastBreaker.Scoring;
-using BeastBreaker.Store;
 using FMODUnity;
 using UnityAsync;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using BeastBreaker.Data;
 using BeastBreaker.UI;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Galnefen.Attributes;
 

@@ -3,7 +3,6 @@ using BeastBreaker.UI;
 using System;
 using System.Threading.Tasks;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Galnefen.Attributes;
 using Galnefen.Localization;

@@ -1,7 +1,6 @@
 using BeastBreaker.Resources;
 using BeastBreaker.UI;
 using UnityEngine;
-using UnityEngine.Serialization;
 using Galnefen.Attributes;
 using Galnefen.Localization;
 

@@ -4,7 +4,6 @@ using Galnefen.Attributes;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
-using UnityEngine.Serialization;
 
 namespace BeastBreaker.UI {
     public class HoverText : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler {

@@ -2,7 +2,6 @@ using BeastBreaker.Battle;
 using BeastBreaker.DebugTools;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using UnityEngine.Serialization;
 using Galnefen.Attributes;
 
 #if UNITY_EDITOR || DEBUG_TOOLS

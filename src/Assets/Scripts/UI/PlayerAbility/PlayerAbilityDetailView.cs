@@ -5,7 +5,6 @@ using BeastBreaker.Shared;
 using BeastBreaker.UI;
 using UnityAsync;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Galnefen.Attributes;
 using Galnefen.Localization;

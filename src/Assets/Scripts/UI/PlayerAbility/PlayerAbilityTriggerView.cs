@@ -4,7 +4,6 @@ using BeastBreaker.Data;
 using BeastBreaker.Shared;
 using BeastBreaker.UI;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Galnefen.Attributes;
 using Galnefen.Localization;
