@@ -1,0 +1,26 @@
+// Stand-in for DOTween (DG.Tweening): control and settings extensions of a tween.
+using System.Threading.Tasks;
+
+namespace DG.Tweening
+{
+    public static class TweenExtensions
+    {
+        public static bool IsActive(this Tween t) => t.active;
+        public static bool IsComplete(this Tween t) => t.complete;
+        public static void Kill(this Tween t, bool complete = false) => t.Kill(complete);
+        public static void Complete(this Tween t) => t.Kill(true);
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onComplete = action;
+            return t;
+        }
+
+        public static Task AsyncWaitForCompletion(this Tween t)
+        {
+            t.finished ??= new TaskCompletionSource<bool>();
+            if (!t.active) t.finished.TrySetResult(true);
+            return t.finished.Task;
+        }
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for TextMeshPro's TMP_Text: stored text; textInfo is parsed from it (no layout): every <...> is a tag,
+// characterCount counts the other characters, lineCount is the count of '\n' + 1, linkInfo comes from <link="id">...</link>.
+// GetRenderedValues() returns Vector2.zero (no rendering).
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public enum TextAlignmentOptions { TopLeft = 257, Top = 258 }
+
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        string m_text = "";
+        public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
+        public int maxVisibleCharacters { get; set; } = 99999;
+        public TMP_TextInfo textInfo { get; private set; } = new TMP_TextInfo();
+
+        public virtual string text
+        {
+            get => m_text;
+            set
+            {
+                m_text = value ?? "";
+                ForceMeshUpdate();
+            }
+        }
+
+        public Vector2 GetRenderedValues() => Vector2.zero;
+
+        public void ForceMeshUpdate()
+        {
+            var info = new TMP_TextInfo();
+            var links = new List<TMP_LinkInfo>();
+            var visible = new StringBuilder();
+            string linkId = null;
+            int linkStart = 0;
+            for (int i = 0; i < m_text.Length; i++)
+            {
+                int close = m_text[i] == '<' ? m_text.IndexOf('>', i) : -1;
+                if (close < 0)
+                {
+                    visible.Append(m_text[i]);
+                    continue;
+                }
+                var tag = m_text.Substring(i + 1, close - i - 1);
+                if (tag.StartsWith("link="))
+                {
+                    linkId = tag.Substring(5).Trim('"', '\'');
+                    linkStart = visible.Length;
+                }
+                else if (tag == "/link" && linkId != null)
+                {
+                    links.Add(new TMP_LinkInfo(linkId, visible.ToString(linkStart, visible.Length - linkStart)));
+                    linkId = null;
+                }
+                i = close;
+            }
+            info.characterCount = visible.Length;
+            info.lineCount = visible.Length == 0 ? 0 : visible.ToString().Split('\n').Length;
+            info.linkCount = links.Count;
+            info.linkInfo = links.ToArray();
+            textInfo = info;
+        }
+    }
+
+    public class TMP_TextInfo
+    {
+        public int characterCount, lineCount, linkCount;
+        public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
+    }
+
+    public struct TMP_LinkInfo
+    {
+        readonly string id, linkText;
+
+        internal TMP_LinkInfo(string id, string linkText)
+        {
+            this.id = id;
+            this.linkText = linkText;
+        }
+
+        public string GetLinkID() => id;
+        public string GetLinkText() => linkText;
+    }
+}

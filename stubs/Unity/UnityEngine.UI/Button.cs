@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.UI.Button: a pointer click or submit on an active, interactable button invokes onClick.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        void Press()
+        {
+            if (IsActive() && IsInteractable()) onClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData) => Press();
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+}

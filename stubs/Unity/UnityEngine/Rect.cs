@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.Rect: position and size.
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x, y, width, height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+        public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
+    }
+}

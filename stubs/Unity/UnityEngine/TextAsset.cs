@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.TextAsset: a text file asset.
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public TextAsset() : this("") { }
+        public TextAsset(string text) => this.text = text;
+
+        public string text { get; }
+        public override string ToString() => text;
+    }
+}

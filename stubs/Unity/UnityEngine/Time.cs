@@ -1,0 +1,30 @@
+// Stand-in for Unity's UnityEngine.Time: advances by a fixed step each EngineLoop frame.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public const float step = 1f / 60f;
+        public static float timeScale = 1f;
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float unscaledDeltaTime => step;
+        public static float realtimeSinceStartup => unscaledTime;
+        public static int frameCount { get; internal set; }
+
+        internal static void Advance()
+        {
+            frameCount++;
+            deltaTime = step * timeScale;
+            time += deltaTime;
+            unscaledTime += step;
+        }
+
+        internal static void Reset()
+        {
+            time = unscaledTime = deltaTime = 0;
+            frameCount = 0;
+            timeScale = 1f;
+        }
+    }
+}
