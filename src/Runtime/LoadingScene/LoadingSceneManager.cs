@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using UnityAsync;
 using UnityEngine;
+using Galnefen.Attributes;
 
 namespace BeastBreaker
 {

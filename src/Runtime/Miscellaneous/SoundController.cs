@@ -134,6 +134,7 @@ namespace BeastBreaker
             }
 
             FMODRuntime.PlayOneShot(eventId);
+            log.Add(new LogEntry { text = $"Play {eventId}", time = UnityEngine.Time.time });
         }
 
         /// <summary>
@@ -151,6 +152,7 @@ namespace BeastBreaker
             instance.set3DAttributes(UnityEngine.Vector3.zero.To3DAttributes());
             instance.setParameterByName(parameterId, parameterValue);
             instance.start();
+            log.Add(new LogEntry { text = $"Play {eventId} ({parameterId} = {parameterValue})", time = UnityEngine.Time.time });
             instance.release();
         }
         #endregion
@@ -210,6 +212,7 @@ namespace BeastBreaker
 
             var instance = FMODRuntime.CreateInstance(musicEvents[track]);
             instance.start();
+            log.Add(new LogEntry { text = $"Play music {track}", time = UnityEngine.Time.time });
             musicInstances.Add(track, instance);
         }
 
@@ -222,6 +225,7 @@ namespace BeastBreaker
 
             instance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
             instance.release();
+            log.Add(new LogEntry { text = $"Stop music {track}", time = UnityEngine.Time.time });
 
             musicInstances.Remove(track);
         }
@@ -296,6 +300,7 @@ namespace BeastBreaker
 
             instance = FMODRuntime.CreateInstance(ambienceEvents[track]);
             instance.start();
+            log.Add(new LogEntry { text = $"Play ambience {track}", time = UnityEngine.Time.time });
             ambienceInstances.Add(track, instance);
         }
 
@@ -307,6 +312,7 @@ namespace BeastBreaker
             }
 
             instance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            log.Add(new LogEntry { text = $"Stop ambience {track}", time = UnityEngine.Time.time });
             ambienceInstances.Remove(track);
         }
 

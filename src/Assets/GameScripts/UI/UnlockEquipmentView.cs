@@ -9,7 +9,7 @@ using FMODUnity;
 using UnityEngine;
 using UnityEngine.UI;
 using Galnefen;
-using Galnefen.Data;
+using UnityAsync;
 using Galnefen.Localization;
 
 namespace BeastBreaker.UI

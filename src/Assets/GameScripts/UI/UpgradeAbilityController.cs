@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using BeastBreaker.Data;
 using UnityEngine;
 using Galnefen;
+using UnityAsync;
 
 namespace BeastBreaker.UI
 {

@@ -3,7 +3,6 @@ using BeastBreaker.Player.Ability;
 using BeastBreaker.UI.WeaponSelection;
 using UnityEngine;
 using Galnefen;
-using Galnefen.Data;
 using Galnefen.Localization;
 
 namespace BeastBreaker.UI
@@ -50,7 +49,7 @@ namespace BeastBreaker.UI
             oldAbilityDetails.SetData(abilityData, false);
             newAbilityDetails.SetData(abilityData, true);
 
-            oldIcon.SetAbilityData(abilityData);
+            oldIcon.SetAbilityData(abilityData, false);
             newIcon.SetAbilityData(abilityData, true);
         }
 

@@ -5,7 +5,6 @@ using BeastBreaker.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using Galnefen;
-using Galnefen.Data;
 using Galnefen.Localization;
 
 namespace BeastBreaker.UI

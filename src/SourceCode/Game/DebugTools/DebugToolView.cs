@@ -6,7 +6,7 @@ using Galnefen;
 
 namespace BeastBreaker.DebugTools
 {
-    public class DebugToolView : MonoBehaviour
+    public partial class DebugToolView : MonoBehaviour
     {
         [SerializeField] Text nameLabel;
         [SerializeField] ToggleButton toggleButton;
@@ -35,7 +35,9 @@ namespace BeastBreaker.DebugTools
 
         public void SetIsOn(bool isOn)
         {
+            bool wasOn = toggleButton.isOn;
             toggleButton.SetIsOnWithoutNotify(isOn);
+            if (wasOn != isOn) onToggled?.Invoke(this, isOn);
         }
 
         void OnClicked()

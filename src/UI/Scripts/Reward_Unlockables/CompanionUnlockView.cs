@@ -28,7 +28,7 @@ namespace BeastBreaker.UI
             var spriteCollection = Instantiate(spriteCollectionPrefab, characterParent).GetComponent<CharacterSpriteCollection>();
             spriteCollection.assetGroup = BBAssetGroup.ScriptableObject;
             await spriteCollection.Preload(expression);
-            spriteCollection.SetExpression(expression, instant: true);
+            spriteCollection.SetExpression(expression);
         }
     }
 }

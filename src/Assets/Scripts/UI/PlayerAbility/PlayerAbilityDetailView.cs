@@ -50,7 +50,7 @@ namespace BeastBreaker.Player.Ability {
             ClearAbility();
         }
 
-        public async void SetData( AbilityData ability, bool isUpgraded, bool showSteps, bool showCosts ) {
+        public async void SetData( AbilityData ability, bool isUpgraded, bool showSteps = true, bool showCosts = true ) {
             ClearAbility();
             this.ability = ability;
             isShowingKeywords = false;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Galnefen.Attributes;
 using UnityEngine.UI;
 
 namespace BeastBreaker.UI

@@ -4,13 +4,10 @@ using BeastBreaker.Data.Equipment;
 using BeastBreaker.UI;
 using BeastBreaker.UI.ArmorSelection;
 using Galnefen;
-using BeastBreaker.UI.Components;
 using BeastBreaker.Data;
-using BeastBreaker.Data.Narrative;
 using BeastBreaker.Shared;
 using UnityEngine;
 using Galnefen.Localization;
-using Galnefen.Extensions;
 using UnityEngine.UI;
 
 namespace BeastBreaker.UI.WeaponSelection

@@ -120,28 +120,28 @@ namespace BeastBreaker.UI.WeaponSelection
                 {
                     // aimed at top - show bottom
                     tooltip = GameObject.Instantiate(bottomTooltipPrefab, bottomTooltipPoint);
-                    tooltip.SetData(abilityData,isUpgraded, canEdit:true, canPreview:true);
+                    tooltip.SetData(abilityData,isUpgraded);
                     tooltip.hoverPopup.AttachTo(bottomTooltipPoint);
                 }
                 else if (screenPoint.y < Screen.height * 0.25f)
                 {
                     // aimed at bottom - show top
                     tooltip = GameObject.Instantiate(topTooltipPrefab, topTooltipPoint);
-                    tooltip.SetData(abilityData, isUpgraded, canEdit: true, canPreview: true);
+                    tooltip.SetData(abilityData, isUpgraded);
                     tooltip.hoverPopup.AttachTo(topTooltipPoint);
                 }
                 else if (screenPoint.x > Screen.width * 0.50f)
                 {
                     // aimed at right - show left
                     tooltip = GameObject.Instantiate(leftTooltipPrefab, leftTooltipPoint);
-                    tooltip.SetData(abilityData, isUpgraded, canEdit: true, canPreview: true);
+                    tooltip.SetData(abilityData, isUpgraded);
                     tooltip.hoverPopup.AttachTo(leftTooltipPoint);
                 }
                 else
                 {
                     // auto - default right
                     tooltip = GameObject.Instantiate(rightTooltipPrefab, rightTooltipPoint);
-                    tooltip.SetData(abilityData, isUpgraded, canEdit: true, canPreview: true);
+                    tooltip.SetData(abilityData, isUpgraded);
                     tooltip.hoverPopup.AttachTo(rightTooltipPoint);
                 }
             }

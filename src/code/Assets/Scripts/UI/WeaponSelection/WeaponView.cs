@@ -4,13 +4,10 @@ using System.Linq;
 using BeastBreaker.Data.AvatarEquipment;
 using BeastBreaker.Data.Equipment;
 using Galnefen;
-using BeastBreaker.UI.Components;
 using BeastBreaker.Data;
-using BeastBreaker.Data.Narrative;
 using BeastBreaker.Shared;
 using UnityEngine;
 using Galnefen.Localization;
-using Galnefen.Extensions;
 using UnityEngine.UI;
 
 namespace BeastBreaker.UI.WeaponSelection
@@ -40,7 +37,7 @@ namespace BeastBreaker.UI.WeaponSelection
 
         // === PUBLIC METHODS ===
 
-        public async void Show(Weapon weapon, bool isUpgraded, bool isNew, bool isEquipped = false)
+        public async void Show(Weapon weapon, bool isUpgraded, bool isNew = false, bool isEquipped = false)
         {
             this.weapon = weapon;
             this.isUpgraded = isUpgraded;

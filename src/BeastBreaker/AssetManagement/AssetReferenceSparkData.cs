@@ -1,0 +1,14 @@
+using System;
+using BeastBreaker.Data;
+using UnityEngine.AddressableAssets;
+
+namespace BeastBreaker.AssetManagement
+{
+    [Serializable]
+    public class AssetReferenceSparkData : AssetReferenceT<SparkData>
+    {
+        public AssetReferenceSparkData(string guid) : base(guid)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Galnefen;
+
+namespace BeastBreaker
+{
+    public class BBSettings : SettingsState
+    {
+        public BBSettings()
+        {
+            categories["audio"] = new BaseAudioSettings();
+        }
+    }
+}

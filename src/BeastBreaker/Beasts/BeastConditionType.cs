@@ -1,0 +1,12 @@
+namespace BeastBreaker.Beasts
+{
+    public enum BeastConditionType
+    {
+        NONE,
+        Anger,
+        Fear,
+        Slow,
+        Stun,
+        Weaken
+    }
+}

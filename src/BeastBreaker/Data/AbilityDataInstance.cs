@@ -1,0 +1,8 @@
+namespace BeastBreaker.Data
+{
+    public class AbilityDataInstance
+    {
+        public AbilityData data;
+        public bool isUpgraded;
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeastBreaker.Data
+{
+    public enum AbilityMovementType
+    {
+        None,
+        Avatar,
+        Projectile
+    }
+}

@@ -1,0 +1,8 @@
+namespace BeastBreaker.Data
+{
+    public enum AbilityTrigger
+    {
+        Strike,
+        Hit
+    }
+}

@@ -1,0 +1,12 @@
+namespace BeastBreaker.Data
+{
+    public enum AmbienceTrack
+    {
+        Forest,
+        Beach,
+        Castle,
+        Desert,
+        Mountain,
+        Swamp,
+    }
+}

@@ -1,0 +1,13 @@
+namespace BeastBreaker.Data
+{
+    public enum BiomeType
+    {
+        Farm,
+        Forest,
+        Beach,
+        Swamp,
+        Desert,
+        Mountains,
+        Castle
+    }
+}

@@ -1,0 +1,9 @@
+namespace BeastBreaker.Data.Equipment
+{
+    public enum EquipmentSize
+    {
+        Small,
+        Medium,
+        Large
+    }
+}

@@ -1,0 +1,10 @@
+namespace BeastBreaker.Data
+{
+    public enum HomeBaseRoom
+    {
+        CELLAR,
+        HEARTH,
+        KITCHEN,
+        WORKSHOP
+    }
+}

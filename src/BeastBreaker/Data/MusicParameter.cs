@@ -1,0 +1,14 @@
+namespace BeastBreaker.Data
+{
+    public enum MusicParameter
+    {
+        Arcane,
+        Shard,
+        Forge,
+        Growth,
+        Dining,
+        ForgeHome,
+        Hearth,
+        Kitchen,
+    }
+}

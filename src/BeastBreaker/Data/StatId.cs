@@ -1,0 +1,11 @@
+namespace BeastBreaker.Data
+{
+    public enum StatId
+    {
+        DamageDealt,
+        DamageTaken,
+        TurnsTaken,
+        RampagesStopped,
+        ConditionsApplied
+    }
+}

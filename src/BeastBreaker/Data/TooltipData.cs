@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace BeastBreaker.Data
+{
+    public class TooltipData : ScriptableObject
+    {
+        public static bool disableTooltips;
+
+        public TooltipDetail details = new TooltipDetail();
+    }
+}

@@ -1,0 +1,11 @@
+namespace BeastBreaker.Data
+{
+    public enum WeaponType
+    {
+        None,
+        Hammer,
+        Spear,
+        Bow,
+        Gauntlets
+    }
+}

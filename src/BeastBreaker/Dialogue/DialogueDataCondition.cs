@@ -1,0 +1,12 @@
+using System;
+
+namespace BeastBreaker.Dialogue
+{
+    [Serializable]
+    public class DialogueDataCondition
+    {
+        public int type;
+        public string id;
+        public int intValue;
+    }
+}

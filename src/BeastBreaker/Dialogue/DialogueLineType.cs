@@ -1,0 +1,11 @@
+namespace BeastBreaker.Dialogue
+{
+    public enum DialogueLineType
+    {
+        Speak,
+        MoveOnScreen,
+        MoveOffScreen,
+        ChangeExpression,
+        Effect,
+    }
+}

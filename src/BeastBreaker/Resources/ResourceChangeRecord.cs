@@ -1,0 +1,8 @@
+namespace BeastBreaker.Resources
+{
+    public class ResourceChangeRecord
+    {
+        public int previousAmount;
+        public int newAmount;
+    }
+}

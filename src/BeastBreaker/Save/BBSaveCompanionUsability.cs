@@ -1,0 +1,11 @@
+using System;
+
+namespace BeastBreaker.Save
+{
+    [Serializable]
+    public class BBSaveCompanionUsability
+    {
+        public string companion;
+        public bool isUsable;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace BeastBreaker.Save
+{
+    [Serializable]
+    public class BBSaveStoryProgression
+    {
+        public string id;
+        public int phase;
+    }
+}

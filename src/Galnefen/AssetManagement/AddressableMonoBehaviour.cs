@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Galnefen.AssetManagement
+{
+    public abstract class AddressableMonoBehaviour : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galnefen.AssetManagement
+{
+    public interface IAddressable
+    {
+        string address { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galnefen.Attributes
+{
+    public enum CacheMode
+    {
+        Required,
+        Optional,
+        DontUpdate
+    }
+}

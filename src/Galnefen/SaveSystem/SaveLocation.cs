@@ -1,0 +1,9 @@
+namespace Galnefen.SaveSystem
+{
+    public enum SaveLocation
+    {
+        DEVICE = 0,
+        persistentDataPath = DEVICE,
+        ApplicationPersistenceFolder = DEVICE,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galnefen.SaveSystem
+{
+    public enum VoGame
+    {
+        BEAST_BREAKER,
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Galnefen
+{
+    public abstract class SettingsStateInitializer : MonoBehaviour
+    {
+        public abstract SettingsState CreateFreshSettingsFile();
+    }
+}
