@@ -61,8 +61,10 @@ namespace Galnefen
 
         public bool IsActionTriggered(string actionPath)
         {
-            return !isDisabled && InputSystem.actions.FindAction(actionPath).triggered;
+            return !isDisabled && IsTriggered(actionPath);
         }
+
+        static bool IsTriggered(string actionPath) => InputSystem.actions.FindAction(actionPath).triggered;
 
         public bool IsCancelButtonDown() => IsActionTriggered("UI/Cancel");
 
@@ -72,7 +74,7 @@ namespace Galnefen
 
         public Task WaitForAnyInput(ToggleButton button)
         {
-            return WaitFor(button, () => IsConfirmButtonDown() || IsCancelButtonDown() || IsActionTriggered("UI/Click"));
+            return WaitFor(button, () => IsTriggered("UI/Submit") || IsTriggered("UI/Cancel") || IsTriggered("UI/Click"));
         }
 
         async Task WaitFor(ToggleButton button, Func<bool> otherInput)

@@ -69,7 +69,7 @@ namespace Galnefen
 
         void Confirm()
         {
-            if (!interactable || GalnefenInput.I.isDisabled)
+            if (!interactable)
                 return;
 
             if (behavior == Behavior.Checkbox)

@@ -1,11 +1,11 @@
 using System;
-using BeastBreaker.Dialogue;
+using BeastBreaker.Data;
 using UnityEngine.AddressableAssets;
 
 namespace BeastBreaker.AssetManagement
 {
     [Serializable]
-    public class AssetReferenceDialogueData : AssetReferenceT<DialogueData>
+    public class AssetReferenceDialogueData : AssetReferenceT<DialogueDataObj>
     {
         public AssetReferenceDialogueData(string guid) : base(guid)
         {

@@ -112,6 +112,7 @@ namespace UnityEngine
             Random.rng = new System.Random(0);
             SceneManagement.SceneManager.Reset();
             GUILayout.Reset();
+            InputSystem.InputSystem.actions = new InputSystem.InputActionAsset();
         }
 
         static void Frame()
