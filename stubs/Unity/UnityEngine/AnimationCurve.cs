@@ -14,9 +14,12 @@ namespace UnityEngine
         }
     }
 
+    [System.Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys;
+
+        public AnimationCurve() : this(new Keyframe[0]) { }
 
         public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
 
