@@ -1,6 +1,6 @@
 // Stand-in for TextMeshPro's TMP_Text: stored text; textInfo is parsed from it (no layout): every <...> is a tag,
 // characterCount counts the other characters, lineCount is the count of '\n' + 1, linkInfo comes from <link="id">...</link>.
-// GetRenderedValues() returns Vector2.zero (no rendering).
+// GetRenderedValues() returns Vector2.zero (no rendering). Host: hostPointerLink is the link index the pointer is over (-1: none).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -13,6 +13,7 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         string m_text = "";
+        public int hostPointerLink = -1;
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
         public int maxVisibleCharacters { get; set; } = 99999;
         public TMP_TextInfo textInfo { get; private set; } = new TMP_TextInfo();

@@ -137,6 +137,7 @@ namespace UnityEngine
             foreach (Action tick in onFrame?.GetInvocationList() ?? Array.Empty<Delegate>()) Guard(tick);
             Message("LateUpdate");
             GUILayout.drawnTexts.Clear();
+            GUILayout.drawnColors.Clear();
             Message("OnGUI");
             foreach (var obj in pendingDestroy.ToArray())
                 if (obj) obj.DestroyNow();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.GUILayout: records the texts drawn in the OnGUI pass; buttons return true when the host clicked them.
+// Stand-in for Unity's UnityEngine.GUILayout: records the texts drawn in the OnGUI pass and the GUI.color of each; buttons return true when the host clicked them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +8,7 @@ namespace UnityEngine
     public static class GUILayout
     {
         public static readonly List<string> drawnTexts = new List<string>();
+        public static readonly List<Color> drawnColors = new List<Color>();
         static readonly List<string> clicks = new List<string>();
 
         public static void HostClick(string label) => clicks.Add(label);
@@ -15,15 +16,22 @@ namespace UnityEngine
         internal static void Reset()
         {
             drawnTexts.Clear();
+            drawnColors.Clear();
             clicks.Clear();
         }
 
-        public static void Label(string text, params GUILayoutOption[] options) => drawnTexts.Add(text);
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => drawnTexts.Add(text);
+        static void Draw(string text)
+        {
+            drawnTexts.Add(text);
+            drawnColors.Add(GUI.color);
+        }
+
+        public static void Label(string text, params GUILayoutOption[] options) => Draw(text);
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => Draw(text);
 
         public static bool Button(string text, params GUILayoutOption[] options)
         {
-            drawnTexts.Add(text);
+            Draw(text);
             return clicks.Remove(text);
         }
 

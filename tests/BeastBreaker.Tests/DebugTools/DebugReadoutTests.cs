@@ -86,6 +86,7 @@ namespace BeastBreaker.Tests.DebugTools
             Frames(2);
             Assert.Equal(new[] { "InvalidOperationException: boom", "-", "careful", "+", "hello", "+" }, GUILayout.drawnTexts.FindAll(x => !x.Contains(here)));
             Assert.Contains(here, GUILayout.drawnTexts[2]);
+            Assert.Equal(new[] { Color.red, Color.red, Color.red, Color.yellow, Color.yellow, Color.white, Color.white }, GUILayout.drawnColors);
         }
     }
 }

@@ -138,6 +138,27 @@ public class PlaybackTests : DialogueTestBase
         Assert.Contains("Play event:/Roar", SoundController.I.ReadLog().Select(x => x.text));
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void HoldingCancelSkipsTheRestOfASkippableConversation(bool canSkip)
+    {
+        AddDatabases();
+        AddConversation(File.ReadAllText(content + "/Dialogue/main_finale_d.csv"));
+        AddActor("Skipper");
+        AddActor("Hearth");
+        NewGame();
+        var controller = Object.Instantiate(Overlay()).GetComponent<DialogueOverlayController>();
+
+        var task = controller.PlayConversation(new AssetReferenceDialogueData("Dialogue/main_finale_d"), DialogueBackground.Hearth, canSkip);
+        EngineLoop.RunUntil(() => controller.GetComponentInChildren<DialogueBox>().isWaitingToAdvance);
+        UnityEngine.InputSystem.InputSystem.actions.FindAction("UI/Cancel").SetValue(true);
+        Frames(200);
+
+        Assert.Equal(canSkip, task.IsCompleted);
+        Assert.Equal(canSkip, log.Contains("DialogueOverlayController skipped conversation \"main_finale_d\""));
+    }
+
     [Fact]
     public void ResolveChoicesCompletesWithTheClickedChoice()
     {
