@@ -1,7 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): a tween advances by Time.deltaTime on each loop frame (EngineLoop.onFrame); easing is linear.
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -15,7 +14,6 @@ namespace DG.Tweening
         internal float duration, elapsed;
         internal bool active = true, complete, started;
         internal TweenCallback onComplete;
-        internal TaskCompletionSource<bool> finished;
         readonly Action tick;
 
         protected Tween(object target, float duration)
@@ -64,7 +62,6 @@ namespace DG.Tweening
             active = false;
             EngineLoop.onFrame -= tick;
             running.Remove(this);
-            finished?.TrySetResult(true);
         }
     }
 

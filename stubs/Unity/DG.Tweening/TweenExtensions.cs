@@ -1,6 +1,4 @@
 // Stand-in for DOTween (DG.Tweening): control and settings extensions of a tween.
-using System.Threading.Tasks;
-
 namespace DG.Tweening
 {
     public static class TweenExtensions
@@ -14,13 +12,6 @@ namespace DG.Tweening
         {
             t.onComplete = action;
             return t;
-        }
-
-        public static Task AsyncWaitForCompletion(this Tween t)
-        {
-            t.finished ??= new TaskCompletionSource<bool>();
-            if (!t.active) t.finished.TrySetResult(true);
-            return t.finished.Task;
         }
     }
 }

@@ -36,7 +36,6 @@ namespace TMPro
             var links = new List<TMP_LinkInfo>();
             var visible = new StringBuilder();
             string linkId = null;
-            int linkStart = 0;
             for (int i = 0; i < m_text.Length; i++)
             {
                 int close = m_text[i] == '<' ? m_text.IndexOf('>', i) : -1;
@@ -47,20 +46,16 @@ namespace TMPro
                 }
                 var tag = m_text.Substring(i + 1, close - i - 1);
                 if (tag.StartsWith("link="))
-                {
                     linkId = tag.Substring(5).Trim('"', '\'');
-                    linkStart = visible.Length;
-                }
                 else if (tag == "/link" && linkId != null)
                 {
-                    links.Add(new TMP_LinkInfo(linkId, visible.ToString(linkStart, visible.Length - linkStart)));
+                    links.Add(new TMP_LinkInfo(linkId));
                     linkId = null;
                 }
                 i = close;
             }
             info.characterCount = visible.Length;
             info.lineCount = visible.Length == 0 ? 0 : visible.ToString().Split('\n').Length;
-            info.linkCount = links.Count;
             info.linkInfo = links.ToArray();
             textInfo = info;
         }
@@ -68,21 +63,16 @@ namespace TMPro
 
     public class TMP_TextInfo
     {
-        public int characterCount, lineCount, linkCount;
+        public int characterCount, lineCount;
         public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
     }
 
     public struct TMP_LinkInfo
     {
-        readonly string id, linkText;
+        readonly string id;
 
-        internal TMP_LinkInfo(string id, string linkText)
-        {
-            this.id = id;
-            this.linkText = linkText;
-        }
+        internal TMP_LinkInfo(string id) => this.id = id;
 
         public string GetLinkID() => id;
-        public string GetLinkText() => linkText;
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine.AddressableAssets
         public AssetReference(string guid) => m_AssetGUID = guid;
 
         public virtual object RuntimeKey => m_AssetGUID;
-        public virtual string AssetGUID => m_AssetGUID;
-        public virtual bool RuntimeKeyIsValid() => !string.IsNullOrEmpty(m_AssetGUID);
         public virtual AsyncOperationHandle<TObject> LoadAssetAsync<TObject>() => Addressables.LoadAssetAsync<TObject>(RuntimeKey);
         public override string ToString() => "[" + m_AssetGUID + "]";
     }

@@ -23,7 +23,7 @@ namespace UnityEngine.InputSystem
         public bool enabled { get; private set; }
         public bool triggered => enabled && Time.frameCount <= performedFrame + 1;
 
-        public event Action<CallbackContext> started, performed, canceled;
+        public event Action<CallbackContext> performed;
 
         public void Enable() => enabled = true;
         public void Disable() => enabled = false;
@@ -45,9 +45,7 @@ namespace UnityEngine.InputSystem
             if (!enabled) return;
             performedFrame = Time.frameCount;
             var context = new CallbackContext { action = this };
-            started?.Invoke(context);
             performed?.Invoke(context);
-            canceled?.Invoke(context);
         }
     }
 }

@@ -11,6 +11,5 @@ namespace UnityEngine
         internal AnimatorClipInfo(AnimationClip clip) => this.clip = clip;
 
         public AnimationClip clip { get; }
-        public float weight => 1f;
     }
 }

@@ -10,10 +10,11 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = Options(false), pretty = Options(true);
-
-        public static string ToJson(object obj, bool prettyPrint = false)
-            => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
+        {
+            IncludeFields = true,
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFieldsOnly } }
+        };
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 
@@ -29,13 +30,6 @@ namespace UnityEngine
                 property?.Set(objectToOverwrite, p.Value.Deserialize(property.PropertyType, options));
             }
         }
-
-        static JsonSerializerOptions Options(bool indented) => new JsonSerializerOptions
-        {
-            IncludeFields = true,
-            WriteIndented = indented,
-            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFieldsOnly } }
-        };
 
         static void UnityFieldsOnly(JsonTypeInfo info)
         {

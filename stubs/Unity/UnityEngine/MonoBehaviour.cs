@@ -17,7 +17,6 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine) => EngineLoop.coroutines.Remove(routine);
         public void StopAllCoroutines() => EngineLoop.coroutines.RemoveAll(c => c.owner == this);
 
         internal override void ResetState() => awoken = enableCalled = started = false;

@@ -4,18 +4,15 @@ namespace UnityEngine
     public static class Time
     {
         public const float step = 1f / 60f;
-        public static float timeScale = 1f;
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime => step;
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; internal set; }
 
         internal static void Advance()
         {
             frameCount++;
-            deltaTime = step * timeScale;
+            deltaTime = step;
             time += deltaTime;
             unscaledTime += step;
         }
@@ -24,7 +21,6 @@ namespace UnityEngine
         {
             time = unscaledTime = deltaTime = 0;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 }
