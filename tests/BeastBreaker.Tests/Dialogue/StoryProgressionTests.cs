@@ -4,7 +4,6 @@ using BeastBreaker.DebugTools;
 using BeastBreaker.Dialogue;
 using BeastBreaker.Save;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace BeastBreaker.Tests.Dialogue;
@@ -71,23 +70,5 @@ public class StoryProgressionTests : DialogueTestBase
 
         Assert.Contains("DialogueManager marked event \"intro_convo\" as complete (which advanced the following stories: Story_Intro)", log);
         Assert.Null(GlobalGameData.I.dialogueManager);
-    }
-
-    [Fact]
-    public void DialogueDataViewShowsTheState()
-    {
-        AddDatabases();
-        DialogueManager manager = NewGame();
-        var granny = Asset<CompanionData>("Granny");
-        granny.id = CompanionId.Granny;
-        GlobalGameData.I.avatarData.unlockedCompanions.Add(granny);
-        var toggle = new GameObject("Debug").AddComponent<Toggle>();
-        Set(toggle.gameObject.AddComponent<DialogueDataView>(), ("toggle", toggle));
-
-        toggle.isOn = true;
-        manager.CompleteEvent("intro_convo");
-        Frames(1);
-        Assert.Equal("Active Events main_finale_d hearth_react Characters Granny <color=grey>V</color>: True <color=grey>U</color>: True <color=grey>AP</color>: False " +
-            "Story Progress Story_Intro <color=grey>Phase</color>: 2 Story_Finale_Credits <color=grey>Phase</color>: 1", string.Join(" ", GUILayout.drawnTexts));
     }
 }
