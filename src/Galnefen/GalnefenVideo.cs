@@ -1,3 +1,4 @@
+// Plain stand-in for the maker's video player: no video is decoded or shown here (that is a renderer's work).
 using System.Threading.Tasks;
 using UnityAsync;
 using UnityEngine;
@@ -6,7 +7,6 @@ namespace Galnefen
 {
     public class GalnefenVideo : MonoBehaviour
     {
-        // shows the video; the clip is prepared and playing from the next frame
         public async Task Play()
         {
             gameObject.SetActive(true);
