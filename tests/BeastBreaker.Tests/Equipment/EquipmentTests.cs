@@ -173,6 +173,26 @@ public class EquipmentTests : UiTest
     }
 
     [Fact]
+    public void AbilityIconHoverShowsTheAbilityDetailsUntilThePointerLeaves()
+    {
+        var icon = Make<EquipmentAbilityView>(root);
+        Set(icon, "rightTooltipPrefab", Tooltip<PlayerAbilityDetailView>(Prefab("Tooltip")));
+        icon.transform.position = new Vector3(900, 500);
+        NewGame();
+        root.SetActive(true);
+        icon.SetAbilityData(Ability("Smash"), true);
+
+        Hover(icon, true);
+        Frames(3);
+
+        var tooltip = Get<RectTransform>(icon, "rightTooltipPoint").GetComponentInChildren<PlayerAbilityDetailView>();
+        Assert.Equal(("Smash+", "Deal <style=\"Normal\">5</style>"), (Text(tooltip.title), Text(tooltip.triggerPool.GetComponentInChildren<PlayerAbilityTriggerView>().descriptionText)));
+        Hover(icon, false);
+        Frames();
+        Assert.Empty(Object.FindObjectsOfType<PlayerAbilityDetailView>());
+    }
+
+    [Fact]
     public void SelectedTooltipShowsItsDetailsAndGivesWayToItsLinkedTooltip()
     {
         var prefab = Tooltip<DetailedTooltipView>(Prefab("Tooltip"));
