@@ -22,7 +22,6 @@ namespace BeastBreaker.Tests
             Environment.SetEnvironmentVariable("BEASTBREAKER_DATA_PATH", dataPath);
             EngineLoop.Reset();
             Addressables.ClearCatalog();
-            FMODUnity.RuntimeManager.instances.Clear();
             typeof(SoundController).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             EngineLoop.Start();
             Application.logMessageReceived += OnLog;
@@ -42,6 +41,17 @@ namespace BeastBreaker.Tests
         protected static void Run(Task task) => EngineLoop.Run(task);
 
         protected static void Frames(int count = 1) => EngineLoop.RunFrames(count);
+
+        static System.Reflection.FieldInfo Field(object target, string name)
+        {
+            for (var type = target.GetType(); ; type = type.BaseType)
+                if (type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) is System.Reflection.FieldInfo field) return field;
+        }
+
+        // Sets or reads a serialized field, as the Inspector would
+        public static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
+
+        public static T Get<T>(object target, string field) => (T)Field(target, field).GetValue(target);
 
         protected static void Click(GameObject target)
         {

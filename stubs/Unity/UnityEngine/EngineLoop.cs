@@ -113,6 +113,8 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             GUILayout.Reset();
             InputSystem.InputSystem.actions = new InputSystem.InputActionAsset();
+            FMODUnity.RuntimeManager.instances.Clear();
+            FMODUnity.RuntimeManager.busVolumes.Clear();
         }
 
         static void Frame()

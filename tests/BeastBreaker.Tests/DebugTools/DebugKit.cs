@@ -1,23 +1,17 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using BeastBreaker.DebugTools;
 using Galnefen;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.UI;
+using static BeastBreaker.Tests.GameTest;
 
 namespace BeastBreaker.Tests.DebugTools
 {
     // The debug panel wired as its prefab is, a tool that counts its calls, and a new game on given stories
     static class DebugKit
     {
-        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        public static void Set(object target, string field, object value) => target.GetType().GetField(field, Fields).SetValue(target, value);
-
-        public static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, Fields).GetValue(target);
-
         static T Node<T>(string name, Component parent, params Type[] more) where T : Component
         {
             var go = new GameObject(name, typeof(RectTransform));

@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using BeastBreaker.Data;
 using BeastBreaker.Dialogue;
@@ -44,11 +42,7 @@ public abstract class DialogueTestBase : GameTest
     protected static void Set(object target, params (string field, object value)[] fields)
     {
         foreach (var (field, value) in fields)
-        {
-            FieldInfo info = null;
-            for (Type type = target.GetType(); info == null; type = type.BaseType) info = type.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            info.SetValue(target, value);
-        }
+            GameTest.Set(target, field, value);
     }
 
     protected static DialogueManager NewGame()

@@ -139,15 +139,6 @@ public abstract class UiTest : GameTest
         return component;
     }
 
-    static FieldInfo Field(object target, string name)
-    {
-        for (var type = target.GetType(); ; type = type.BaseType)
-            if (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo field) return field;
-    }
-
-    protected static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
-
-    protected static T Get<T>(object target, string field) => (T)Field(target, field).GetValue(target);
 
     protected static PrefabPool Pool(UnityEngine.Object parent, GameObject prefab)
     {

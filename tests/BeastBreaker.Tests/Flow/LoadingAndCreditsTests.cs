@@ -30,10 +30,9 @@ namespace BeastBreaker.Tests.Flow
             }
             SceneManager.LoadScene("Loading");
             LoadingSceneManager loading = Object.FindObjectOfType<LoadingSceneManager>();
-            typeof(LoadingSceneManager).GetField("loadMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(loading, System.Enum.ToObject(typeof(LoadingSceneManager).GetNestedType("LoadMode", System.Reflection.BindingFlags.NonPublic), loadMode));
+            Set(loading, "loadMode", System.Enum.ToObject(typeof(LoadingSceneManager).GetNestedType("LoadMode", System.Reflection.BindingFlags.NonPublic), loadMode));
             if (loadMode == 2)
-                typeof(LoadingSceneManager).GetField("saveAsset", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(loading, null);
+                Set(loading, "saveAsset", null);
 
             loading.OnReceivedData(new SceneData());
             Frames(180);

@@ -143,7 +143,7 @@ namespace BeastBreaker.Tests.Sound
             receiver.soundIds.Add(new SoundSignalReceiver.SoundId { id = "step", sound = "event:/SFX/Step" });
             var toggle = Child<Toggle>(receiver.gameObject, "Toggle");
             var view = toggle.gameObject.AddComponent<SoundLogView>();
-            typeof(SoundLogView).GetField("toggle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(view, toggle);
+            Set(view, "toggle", toggle);
             receiver.gameObject.SetActive(true);
 
             receiver.Signal_PlaySound("hit");

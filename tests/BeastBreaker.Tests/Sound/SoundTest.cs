@@ -1,18 +1,11 @@
-using System.Collections.Generic;
-using System.Reflection;
 using FMODUnity;
 using UnityEngine;
 
 namespace BeastBreaker.Tests.Sound
 {
-    // Bus volumes start at 1 in each test; objects are wired while inactive, as a scene file would be
+    // Objects are wired while inactive, as a scene file would be
     public abstract class SoundTest : GameTest
     {
-        protected SoundTest()
-        {
-            ((Dictionary<string, float>)typeof(RuntimeManager).GetField("busVolumes", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        }
-
         protected static float Bus(string path)
         {
             RuntimeManager.GetBus(path).getVolume(out float volume);

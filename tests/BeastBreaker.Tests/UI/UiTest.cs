@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using BeastBreaker.Dialogue;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -23,12 +22,7 @@ namespace BeastBreaker.Tests.UI
         protected static T Set<T>(T target, params object[] fieldsAndValues)
         {
             for (int i = 0; i < fieldsAndValues.Length; i += 2)
-            {
-                FieldInfo field = null;
-                for (var type = target.GetType(); field == null; type = type.BaseType)
-                    field = type.GetField((string)fieldsAndValues[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                field.SetValue(target, fieldsAndValues[i + 1]);
-            }
+                GameTest.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
             return target;
         }
 
