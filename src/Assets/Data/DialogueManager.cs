@@ -402,6 +402,8 @@ namespace BeastBreaker.Dialogue
             }
 
             // restore active events from database
+            activeScriptEvents.Clear();
+            frozenScriptEvents.Clear();
             foreach (BBSaveDialogueEvent evt in dialogue.activeScriptEvents)
             {
                 DialogueEvent dialogueEvent = GetEvent(evt);

@@ -40,6 +40,7 @@ namespace BeastBreaker.Tests.Saves
             Assert.Equal(("Boar Hunt", beast, 4), (game.selectedExpedition.displayName, game.selectedExpedition.beast.identity, game.selectedExpedition.beast.level));
             Assert.Equal(1, game.dialogueManager.GetStoryPhaseProgress("S"));
             Assert.Equal(new[] { q1.name }, game.dialogueManager.allCompletedEvents.Select(x => x.id));
+            Assert.Equal(new[] { "c", "b", "X" }, game.dialogueManager.activeEvents.Select(x => x.id));
 
             BBSave again = Run(SaveSystem.I.AutosaveHomeBase(dryRun: true));
             again.metadata = save.metadata;
