@@ -29,6 +29,8 @@ namespace BeastBreaker.Tests.Flow
             Assert.Equal(PLAYBACK_STATE.STOPPED, TitleMusic());
             Assert.Equal(renown, GlobalGameData.I.avatarData.renownLevel);
             Assert.Equal(isNewGamePlus, GlobalGameData.I.avatarData.isNewGamePlus);
+            Run(GlobalGameData.I.questManager.SetupNewQuests());
+            Assert.Equal(isNewGamePlus, GlobalGameData.I.avatarData.isNewGamePlus);
             Assert.True(Received<SceneTransitioner.SceneTransitionMetadata>().justLoadedSave);
         }
 
