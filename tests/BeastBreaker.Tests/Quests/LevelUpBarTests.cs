@@ -88,6 +88,12 @@ namespace BeastBreaker.Tests.Quests
             Assert.True(bar.animator.GetBool("LevelUp"));
             Assert.InRange(Time.time - start, bar.pausePerLevel, bar.pausePerLevel + 0.02f);
 
+            animation = bar.AnimateToNewValue(930);
+            EngineLoop.RunUntil(() => levelUps.Count > 0);
+            bar.SkipAnimation();
+            Run(animation);
+            Assert.Equal("10 30/100 0.3", Shown(bar));
+
             var fresh = Bar();
             Run(fresh.AnimateToNewValue(0));
             bar.SetValue(100);

@@ -217,6 +217,11 @@ namespace Galnefen
                     onLevelUp?.Invoke(tempValues.level);
 
                     await PlayLevelUpAnimation();
+                    if (testAnimId != animId)
+                    {
+                        return;
+                    }
+
                     SetValue(GetXPForLevel(tempValues.level));
 
                     await Await.NextUpdate();
@@ -291,6 +296,11 @@ namespace Galnefen
                     onLevelUp?.Invoke(tempValues.level);
 
                     await PlayLevelUpAnimation();
+                    if (testAnimId != animId)
+                    {
+                        return;
+                    }
+
                     SetValue(GetXPForLevel(tempValues.level));
 
                     await Await.NextUpdate();
