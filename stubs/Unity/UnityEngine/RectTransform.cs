@@ -1,9 +1,14 @@
-// Stand-in for Unity's UnityEngine.RectTransform: stored anchors, pivot, size and anchored position; rect and corners computed from them.
+// Stand-in for Unity's UnityEngine.RectTransform: stored pivot and size; the anchored position is the local position (centred anchors); rect and corners computed from them.
 namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchoredPosition;
+        public Vector2 anchoredPosition
+        {
+            get => localPosition;
+            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
+        }
+
         public Vector2 sizeDelta;
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 

@@ -47,6 +47,20 @@ namespace BeastBreaker.Tests.UI
             Frames(10);
             Assert.Equal((0, 1f), (popper.canvas.sortingOrder, popper.transform.localScale.x));
 
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+            ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920, 1080);
+            var hoverPopup = Child(canvas, typeof(RectTransform), typeof(Canvas)).AddComponent<HoverPopup>();
+            ((RectTransform)hoverPopup.transform).sizeDelta = new Vector2(200, 100);
+            hoverPopup.attachDirection = HoverPopup.AttachDirection.RightSide;
+            var attachPoint = new GameObject("Attach").transform;
+            attachPoint.position = new Vector3(300, 200, 0);
+            hoverPopup.AttachTo(attachPoint);
+            Assert.Equal(new Vector3(200, 200, 0), hoverPopup.transform.position);
+            Hover(hoverPopup, true);
+            attachPoint.position = new Vector3(1000, 200, 0);
+            Frames();
+            Assert.Equal(new Vector3(860, 200, 0), hoverPopup.transform.position);
+
             var part = new GameObject("Part");
             var popup = Make<Popup>(x => { x.gameObjects = new List<GameObject> { part }; x.textField = x.gameObject.AddComponent<TextMeshPro>(); });
             Assert.False(part.activeSelf);
