@@ -13,9 +13,9 @@ namespace Galnefen
                 return;
 
             if (view.isOpen)
-                _ = view.Close();
+                AsyncUtils.FireAndForget(() => view.Close());
             else
-                _ = view.Open();
+                AsyncUtils.FireAndForget(() => view.Open());
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Galnefen;
 using UnityAsync;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -60,7 +61,7 @@ namespace BeastBreaker.AssetManagement
 
         public void Load<T>(object key, Action<T> onLoaded, BBAssetGroup group, string debugName)
         {
-            _ = LoadAsset(key, onLoaded, group, debugName);
+            AsyncUtils.FireAndForget(() => LoadAsset(key, onLoaded, group, debugName));
         }
 
         // Completes once every load started in the group has finished (callbacks included);

@@ -165,6 +165,7 @@ public class PlaybackTests : DialogueTestBase
         var item = EngineLoop.NewPrefab("Choice", typeof(Button), typeof(ChoiceView));
         item.GetComponent<ChoiceView>().button = item.GetComponent<Button>();
         item.GetComponent<ChoiceView>().text = Add<TextMeshProUGUI>(item, "Text");
+        item.GetComponent<Button>().onClick.AddPersistentListener(item.GetComponent<ChoiceView>().OnClick);
         var controller = new GameObject("Choices").AddComponent<ChoiceViewController>();
         controller.titleLabel = Add<TextMeshProUGUI>(controller.gameObject, "Title");
         controller.choicePool = Add<PrefabPool>(controller.gameObject, "Pool");
@@ -174,7 +175,6 @@ public class PlaybackTests : DialogueTestBase
         var task = controller.ResolveChoices("Where to?", new[] { "Forest", "Swamp", "Beach" }.Select(x => new Choice(x, () => chosen = x)));
         Frames(1);
         var views = controller.GetComponentsInChildren<ChoiceView>();
-        foreach (var view in views) view.button.onClick.AddListener(view.OnClick);
         Click(views[2].gameObject);
         Run(task);
 

@@ -68,6 +68,7 @@ namespace BeastBreaker.Tests.Quests
             var cost = new UpgradeRecipes.SparkCost { sparkRef = new AssetReferenceSparkData("Water"), amount = 2 };
             recipes.recipes = new[] { new UpgradeRecipes.Recipe { equipmentRef = new AssetReferenceEquipment("Sword"), sparkCosts = new[] { cost } } };
 
+            EngineLoop.Start();
             recipes.Init();
             Run(BBAssetManager.I.WaitUntilLoaded(BBAssetGroup.SceneLong));
 
