@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using BeastBreaker.Data;
+using BeastBreaker.Dialogue;
 using FMOD.Studio;
 using Galnefen;
 using UnityEngine;
@@ -29,6 +30,7 @@ namespace BeastBreaker.Tests.Flow
             Assert.Equal(PLAYBACK_STATE.STOPPED, TitleMusic());
             Assert.Equal(renown, GlobalGameData.I.avatarData.renownLevel);
             Assert.Equal(isNewGamePlus, GlobalGameData.I.avatarData.isNewGamePlus);
+            Assert.True(GlobalGameData.I.dialogueManager.HasPendingDialogues(DialogueScriptTrigger.EnterHearth));
             Run(GlobalGameData.I.questManager.SetupNewQuests());
             Assert.Equal(isNewGamePlus, GlobalGameData.I.avatarData.isNewGamePlus);
             Assert.True(Received<SceneTransitioner.SceneTransitionMetadata>().justLoadedSave);
