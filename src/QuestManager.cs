@@ -316,8 +316,7 @@ namespace BeastBreaker.Shared
                 completedQuests.Remove( quest );
             }
 
-            QuestData dependentQuest = completedQuests.SingleOrDefault( q => q.chainedQuest == quest );
-            if( dependentQuest != null ) {
+            foreach( QuestData dependentQuest in completedQuests.Where( q => quest != null && q.chainedQuest == quest ).ToArray() ) {
                 UncompleteQuest( dependentQuest );
             }
         }

@@ -107,6 +107,13 @@ namespace Galnefen
 
         public void OnDeselect(BaseEventData eventData) => Deselect();
 
-        public void OnSubmit(BaseEventData eventData) => Confirm();
+        public void OnSubmit(BaseEventData eventData)
+        {
+            if (lastSubmitFrame == Time.frameCount)
+                return;
+
+            lastSubmitFrame = Time.frameCount;
+            Confirm();
+        }
     }
 }

@@ -35,7 +35,7 @@ namespace BeastBreaker.Data
         {
             get
             {
-                var icons = quest.clues.icons;
+                var icons = hasQuest ? quest.clues.icons : null;
                 return icons == null || icons.Length == 0 ? null : icons[Mathf.Min(cluesFound, icons.Length - 1)];
             }
         }

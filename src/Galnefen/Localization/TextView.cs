@@ -39,7 +39,7 @@ namespace Galnefen.Localization
         async void Refresh()
         {
             // with no key set, the text the object holds is the key
-            key ??= text.text;
+            if (string.IsNullOrEmpty(key)) key = text.text;
             text.text = await Localizer.GetString(key, arguments);
         }
     }

@@ -238,7 +238,7 @@ namespace BeastBreaker
             {
                 instance.getVolume(out var currentVolume);
 
-                while (instance.isValid() && volume > currentVolume && currentVolume < volume || volume < currentVolume && currentVolume > volume)
+                while (instance.isValid() && (volume > currentVolume && currentVolume < volume || volume < currentVolume && currentVolume > volume))
                 {
                     currentVolume = UnityEngine.Mathf.MoveTowards(currentVolume, volume, UnityEngine.Time.deltaTime);
                     instance.setVolume(currentVolume);
@@ -312,6 +312,7 @@ namespace BeastBreaker
             }
 
             instance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            instance.release();
             log.Add(new LogEntry { text = $"Stop ambience {track}", time = UnityEngine.Time.time });
             ambienceInstances.Remove(track);
         }

@@ -37,7 +37,7 @@ namespace BeastBreaker.Shared.Tutorial
 
         public void NextPhase()
         {
-            if (phaseIndex != -1) phases[phaseIndex].OnEnd();
+            if (phaseIndex != -1 && phaseIndex < phases.Length) phases[phaseIndex].OnEnd();
             phaseIndex++;
             if (phaseIndex >= phases.Length)
             {

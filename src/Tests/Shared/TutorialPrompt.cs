@@ -35,6 +35,7 @@ namespace BeastBreaker.Shared.Tutorial
 
         public void SetHideDuringTooltip(ShowTooltipWhenSelected tooltip)
         {
+            ClearHideDuringTooltip();
             hideDuringTooltip = tooltip;
             hideDuringTooltip.onShow += FireAndForgetHide;
             hideDuringTooltip.onHide += FireAndForgetShow;

@@ -1,5 +1,6 @@
 // Stand-in for TextMeshPro's TMP_Text: stored text; textInfo is parsed from it (no layout): every <...> is a tag,
-// characterCount counts the other characters, lineCount is the count of '\n' + 1, linkInfo comes from <link="id">...</link>.
+// characterCount counts the other characters, lineCount is the count of '\n' + 1, linkInfo comes from <link="id">...</link>:
+// as in TMP, textInfo and its linkInfo buffer are kept from text to text, so entries past linkCount are left from an earlier text.
 // GetRenderedValues() returns Vector2.zero (no rendering). Host: hostPointerLink is the link index the pointer is over (-1: none).
 using System.Collections.Generic;
 using System.Text;
@@ -16,7 +17,7 @@ namespace TMPro
         public int hostPointerLink = -1;
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
         public int maxVisibleCharacters { get; set; } = 99999;
-        public TMP_TextInfo textInfo { get; private set; } = new TMP_TextInfo();
+        public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
 
         public virtual string text
         {
@@ -32,7 +33,7 @@ namespace TMPro
 
         public void ForceMeshUpdate()
         {
-            var info = new TMP_TextInfo();
+            var info = textInfo;
             var links = new List<TMP_LinkInfo>();
             var visible = new StringBuilder();
             string linkId = null;
@@ -56,14 +57,15 @@ namespace TMPro
             }
             info.characterCount = visible.Length;
             info.lineCount = visible.Length == 0 ? 0 : visible.ToString().Split('\n').Length;
-            info.linkInfo = links.ToArray();
-            textInfo = info;
+            info.linkCount = links.Count;
+            if (links.Count > info.linkInfo.Length) info.linkInfo = new TMP_LinkInfo[links.Count];
+            links.CopyTo(info.linkInfo);
         }
     }
 
     public class TMP_TextInfo
     {
-        public int characterCount, lineCount;
+        public int characterCount, lineCount, linkCount;
         public TMP_LinkInfo[] linkInfo = new TMP_LinkInfo[0];
     }
 

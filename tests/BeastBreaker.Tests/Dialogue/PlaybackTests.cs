@@ -136,6 +136,11 @@ public class PlaybackTests : DialogueTestBase
         Assert.Equal(new[] { "False ", "True Default", "False Happy" }, states);
         Assert.NotNull(controller.transform.Find("Background").GetComponent<Image>().sprite);
         Assert.Contains("Play event:/Roar", SoundController.I.ReadLog().Select(x => x.text));
+
+        var box = controller.GetComponentInChildren<DialogueBox>();
+        Run(box.SetText("3 > 2 < 4"));
+        var reveal = box.ResolveTextLine();
+        Assert.True(EngineLoop.RunUntil(() => box.isWaitingToAdvance || reveal.IsFaulted) && !reveal.IsFaulted);
     }
 
     [Theory]

@@ -69,8 +69,21 @@ public class EquipmentTests : UiTest
         Assert.Equal(("Leather+", "Soft <link=\"Guard\">guard</link>", false), (Text(tooltip.title), Text(section.descriptionText), Get<GameObject>(section, "header").activeSelf));
         Assert.Equal((true, "IconLeather", Vector2.one), (Get<GameObject>(view.armorView, "upgradeFrame").activeSelf, Get<Image>(view.armorView, "icon").sprite.name, view.centeredGroup.anchoredPosition));
         Assert.False(view.abilityTooltipView.gameObject.activeSelf || view.tabHints[0].activeSelf);
+        var twoLinks = new TooltipDetail { description = "<link=\"Guard\">a</link> <link=\"None\">b</link>" };
+        tooltip.Show(twoLinks);
+        tooltip.Show(twoLinks);
+        Frames(3);
+        Assert.Equal(new[] { "Guard", "None" }, Keywords(tooltip.keywordPool));
+        tooltip.Show(new TooltipDetail { description = "plain" });
+        Frames(3);
+        Assert.Empty(Keywords(tooltip.keywordPool));
         Click(view.closeButton.gameObject);
         Run(task);
+
+        task = controller.Resolve(Armor(), false);
+        Opened(view);
+        Frames(5);
+        Assert.False(task.IsCompleted);
     }
 
     [Theory]
@@ -136,6 +149,7 @@ public class EquipmentTests : UiTest
         Assert.Contains("Unknown link type Nope", log);
 
         ability.change = -1;
+        view.SetData(ability, true);
         view.SetData(ability, false, false, false);
         Frames(3);
         Assert.Equal(("", false, false), (view.stepsText.text, view.movementTypeIcon.gameObject.activeSelf, view.costContainer.activeSelf));
@@ -235,5 +249,10 @@ public class EquipmentTests : UiTest
         Frames(2);
         Assert.False(a.isVisible);
         Assert.Empty(Object.FindObjectsOfType<DetailedTooltipView>());
+        a.button.interactable = true;
+        Hover(b, true);
+        Hover(b, false);
+        Frames();
+        Assert.False(a.isVisible);
     }
 }

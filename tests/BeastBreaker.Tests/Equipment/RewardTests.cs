@@ -37,7 +37,7 @@ public class RewardTests : UiTest
         var card = cards[isArmor ? 3 : (int)size];
         Assert.Equal(new[] { card }, cards.Where(x => x.gameObject.activeSelf));
         Assert.Equal(header, Text(view.headerText));
-        Assert.Equal(new[] { "event:/Unlock", "event:/Fanfare" }, Sounds);
+        Assert.Equal(new[] { isArmor ? "event:/UnlockArmor" : "event:/Unlock", "event:/Fanfare" }, Sounds);
         if (isArmor) Assert.Equal(("Leather", "IconLeather"), (Text(view.armorView.title), Get<Image>(view.armorView.icon, "icon").sprite.name));
         else Assert.Equal((address + slot, "Slot" + slot), (Text(((WeaponView)card).slots[0].abilityName), ((WeaponView)card).slots[0].slotIcon.sprite.name));
     }
@@ -121,6 +121,7 @@ public class RewardTests : UiTest
         Run(task);
 
         Assert.Equal((text, true, "Clue" + found, false, "event:/Clue"), (Text(view.descriptionField), view.icon.enabled, view.icon.sprite.name, view.gameObject.activeSelf, Sounds.Single()));
+        Assert.Null(new ExpeditionData { cluesFound = found }.nextClueIcon);
     }
 
     [Fact]

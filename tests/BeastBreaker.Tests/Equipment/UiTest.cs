@@ -204,6 +204,7 @@ public abstract class UiTest : GameTest
         view.armorView = Make<ArmorView>(view);
         view.armorView.icon = Make<EquippedArmorSetView>(view.armorView);
         view.unlockWeaponSound = "event:/Unlock";
+        view.unlockSound = "event:/UnlockArmor";
         view.upgradeSound = "event:/Upgrade";
         return view;
     }

@@ -62,8 +62,11 @@ namespace BeastBreaker.Tests.Quests
             bar.doDecelerate = decelerate;
             bar.SetValue(50);
             float start = Time.time;
+            bool progressShown = true;
+            bar.onGainXpTick += xp => progressShown &= bar.animator.GetFloat("Progress") == xp % 100 / 100f;
 
             Run(bar.AnimateToNewValue(260));
+            Assert.True(progressShown);
 
             Assert.Equal(new[] { 2, 3 }, levelUps);
             Assert.True(ticks.Last() == 260 && ticks.All(x => x >= 50 && x <= 260) && ticks.Count > 10);

@@ -109,19 +109,21 @@ namespace BeastBreaker.Tests.Quests
             var first = Quest("First");
             var second = Quest("Second", q => q.chainedQuest = first);
             var third = Quest("Third", q => q.chainedQuest = second);
+            var branch = Quest("Branch", q => q.chainedQuest = first);
             var other = Quest("Other");
             var finalA = Quest("Q25_FinalBoss");
             var finalB = Quest("Q25b_FinalBoss");
             var data = NewGame();
             var quests = data.questManager;
-            foreach (var quest in new[] { first, second, third, other, finalA, finalB }) quests.CompleteQuest(quest, false);
+            foreach (var quest in new[] { first, second, third, branch, other, finalA, finalB }) quests.CompleteQuest(quest, false);
 
             quests.UncompleteQuest(first);
+            quests.UncompleteQuest(null);
             Assert.Equal(new[] { other, finalA, finalB }, quests.allCompletedQuests);
 
             Run(quests.SetupNewQuests());
             Assert.Equal(new[] { other }, quests.allCompletedQuests);
-            Assert.Equal(new[] { first, second, third, finalA, finalB }, data.avatarData.availableExpeditions.Select(x => x.quest));
+            Assert.Equal(new[] { first, second, third, branch, finalA, finalB }, data.avatarData.availableExpeditions.Select(x => x.quest));
 
             Assert.Null(quests.AddQuestExpedition(null));
             Assert.Contains("Trying to create quest expedition with a null value!", log);

@@ -56,7 +56,7 @@ namespace BeastBreaker.Tests.Sound
             sound.StopAllTracks();
             Assert.Equal(PLAYBACK_STATE.STOPPED, music.playbackState);
             Assert.Equal(PLAYBACK_STATE.STOPPED, ambience.playbackState);
-            Assert.False(music.isValid());
+            Assert.False(music.isValid() || ambience.isValid());
             Assert.False(sound.isAnyMusicPlaying);
             Assert.Equal(new[] { "Stop ambience Forest", "Stop music HomeBase", "Play ambience Forest", "Play music HomeBase", "Play event:/SFX/Slide (Pitch = 2)", "Play event:/SFX/Hit" },
                 sound.ReadLog().Select(e => e.text));

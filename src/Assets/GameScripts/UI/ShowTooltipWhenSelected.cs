@@ -139,6 +139,11 @@ namespace BeastBreaker.UI
 
         private void OnOtherTooltipShow()
         {
+            if (!selected)
+            {
+                return;
+            }
+
             OnDeselected();
             restoreSelected = true;
         }

@@ -173,7 +173,10 @@ namespace BeastBreaker.UI
             }
 
             headerText.SetString(didUpgrade ? upgradeText : newText, equipmentName);
-            SoundController.I.PlayOneShot(didUpgrade ? upgradeSound : unlockWeaponSound);
+            if (equipment is Weapon)
+            {
+                SoundController.I.PlayOneShot(didUpgrade ? upgradeSound : unlockWeaponSound);
+            }
         }
 
 

@@ -33,6 +33,7 @@ namespace BeastBreaker.UI
 
         public async Task<bool> TryUpgrade(AbilityData abilityData)
         {
+            didFinish = false;
             view.SetAbility(abilityData);
             await view.Open();
             await Await.Until(() => didFinish);

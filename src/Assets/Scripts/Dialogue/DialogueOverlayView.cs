@@ -266,7 +266,7 @@ namespace BeastBreaker.Dialogue
         public async Task SpeakLine(DialogueActor actor, string nameOverrideLocalizationKey, string localizedTextKey, string expression, DialogueSideOfScreen side,
             CancellationToken cancellationToken = default)
         {
-            await MoveActorOnScreen(actor, expression, side);
+            await MoveActorOnScreen(actor, expression, side, cancellationToken);
 
             if (cancellationToken.IsCancellationRequested)
                 return;

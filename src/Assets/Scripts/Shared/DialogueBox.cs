@@ -108,11 +108,11 @@ namespace BeastBreaker.Dialogue
             bool tagMode = false;
             for (int i = 0; i < text.Length; i++)
             {
-                if (text[i].Equals('<'))
+                if (text[i].Equals('<') && text.IndexOf('>', i) > i)
                 {
                     tagMode = true;
                 }
-                else if (text[i].Equals('>'))
+                else if (tagMode && text[i].Equals('>'))
                 {
                     tagMode = false;
                 }

@@ -34,6 +34,7 @@ namespace BeastBreaker.UI
         }
 
         public async Task Resolve(Equipment equipment, bool isUpgraded) {
+            didContinue = false;
             view.SetEquipment(equipment, isUpgraded);
             var viewTask = view.Open();
             await view.Focus();

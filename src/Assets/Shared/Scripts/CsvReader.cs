@@ -45,7 +45,7 @@ namespace BeastBreaker.Shared
 
     public class CsvReader
     {
-        static readonly char[] TRIM_CHARS = new char[] { '\"', ' ' };
+        static readonly char[] TRIM_CHARS = new char[] { ' ' };
 
         public static List<CsvRow> Read( string csvData )
         {
@@ -66,7 +66,10 @@ namespace BeastBreaker.Shared
                 char character = (char)characterCode;
 
                 if( quotedBlock ) {
-                    if( character == '\"' ) {
+                    if( character == '\"' && reader.Peek() == '\"' ) {
+                        builder.Append( (char)reader.Read() );
+                    }
+                    else if( character == '\"' ) {
                         quotedBlock = false;
                     }
                     else {
@@ -104,10 +107,10 @@ namespace BeastBreaker.Shared
             }
 
             for( int i = columnIndex; i < keys.Count; i++ ) {
-                row.AddColumn( keys[i], i == columnIndex ? builder.ToString() : string.Empty );
+                row.AddColumn( keys[i], i == columnIndex ? builder.ToString().Trim( TRIM_CHARS ) : string.Empty );
             }
 
-            if( !rows.Contains( row ) ) {
+            if( columnIndex > 0 || builder.Length > 0 ) {
                 rows.Add( row );
             }
 

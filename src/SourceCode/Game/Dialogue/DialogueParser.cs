@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using BeastBreaker.Data;
 using BeastBreaker.Shared;
@@ -43,7 +44,7 @@ namespace BeastBreaker.Dialogue
                         lineData.nameOverride = row.GetColumn("Name Override");
                     } catch (ArgumentException exception) { }
 
-                    var conditions = row.GetColumn("Condition").Replace("AND", "\n");
+                    var conditions = Regex.Replace(row.GetColumn("Condition"), @"\bAND\b", "\n");
 
                     lineData.conditions = ParseConditions(conditions).Select(x => new DialogueDataCondition() {
                         id = x.id,

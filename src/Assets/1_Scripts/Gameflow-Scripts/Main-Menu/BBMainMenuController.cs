@@ -106,9 +106,11 @@ namespace BeastBreaker
             if (isTransitioning)
                 return;
 
+            isTransitioning = true;
             var saves = await BBToolbox.I.saveSystem.GetAllLocalSaves<BBSave>(SaveLocation.persistentDataPath);
             if (saves.Count >= MAX_SAVE_SLOTS)
             {
+                isTransitioning = false;
                 var alertMenu = await BBToolbox.I.GetAlertMenu();
                 await alertMenu.Prompt("Too Many Saves!", "You've hit the maximum number of save slots. Please delete a save to start a new game.");
                 return;

@@ -19,14 +19,20 @@ namespace BeastBreaker.UI.Crafting
         public async Task PlayDiscoveryFanfare(List<SparkData> sparks)
         {
             GalnefenInput.I.AddDisableRequest();
-            foreach (var spark in sparks)
+            try
             {
-                view.SetSpark(spark);
-                await view.Open();
-                await view.WaitForAnyInput();
-                await view.Close();
+                foreach (var spark in sparks)
+                {
+                    view.SetSpark(spark);
+                    await view.Open();
+                    await view.WaitForAnyInput();
+                    await view.Close();
+                }
             }
-            GalnefenInput.I.RemoveDisableRequest();
+            finally
+            {
+                GalnefenInput.I.RemoveDisableRequest();
+            }
         }
     }
 }

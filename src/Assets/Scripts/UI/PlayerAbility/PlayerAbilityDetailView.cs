@@ -16,6 +16,7 @@ namespace BeastBreaker.Player.Ability {
         public HoverPopup hoverPopup { get; private set; }
         public AbilityData ability { get; private set; }
         public bool isShowingKeywords { get; private set; }
+        int keywordRequest;
         
         [Cached(CacheMode.Optional)] public TextView title;
         public Image titleBG;
@@ -112,11 +113,12 @@ namespace BeastBreaker.Player.Ability {
             
             // pool keyword popups
             keyworkPool.DespawnAll();
+            int request = ++keywordRequest;
             await Await.NextUpdate();
             await Await.NextUpdate();
-            {
+            if( request == keywordRequest ) {
                 var distinctTooltipIds =
-                    viewList.SelectMany( x => x.descriptionText.text.textInfo.linkInfo ).Select( x => x.GetLinkID() ).Distinct();
+                    viewList.SelectMany( x => x.descriptionText.text.textInfo.linkInfo.Take( x.descriptionText.text.textInfo.linkCount ) ).Select( x => x.GetLinkID() ).Distinct();
                 foreach( var tooltipId in distinctTooltipIds ) {
                     var detail = GlobalGameData.I.tooltipManager.GetTooltip( tooltipId );
                     if( detail == null ) {
@@ -133,6 +135,7 @@ namespace BeastBreaker.Player.Ability {
 
         public void ClearAbility() {
             ability = null;
+            keywordRequest++;
             keyworkPool.DespawnAll();
         }
     }

@@ -210,7 +210,7 @@ namespace Galnefen
                 int curXP = Mathf.RoundToInt(Mathf.Lerp(startCumulative, goalXp, progress));
 
                 LevelUpValues tempValues = SetValue(curXP, goal.level + 1);
-                animator.SetFloat(PROGRESS_HASH, progress);
+                animator.SetFloat(PROGRESS_HASH, (float)tempValues.current.xp / tempValues.current.threshold);
 
                 while (tempValues.level == goal.level + 1)
                 {

@@ -25,6 +25,7 @@ namespace BeastBreaker.UI
         public PrefabPool keywordPool;
 
         HashSet<string> linkIds = new HashSet<string>();
+        int keywordRequest;
 
         public HoverPopup hoverPopup { get; private set; }
 
@@ -76,11 +77,16 @@ namespace BeastBreaker.UI
 
             // Show keyword strings
             keywordPool.DespawnAll();
+            int request = ++keywordRequest;
 
             await Await.NextUpdate();
             await Await.NextUpdate();
+            if (request != keywordRequest)
+            {
+                return;
+            }
 
-            foreach (string linkId in tooltipSectionViews.SelectMany(x => x.descriptionText.text.textInfo.linkInfo).Select(x => x.GetLinkID()).Distinct())
+            foreach (string linkId in tooltipSectionViews.SelectMany(x => x.descriptionText.text.textInfo.linkInfo.Take(x.descriptionText.text.textInfo.linkCount)).Select(x => x.GetLinkID()).Distinct())
             {
                 var tooltip = GlobalGameData.I.tooltipManager.GetTooltip(linkId);
                 if (tooltip == null)
@@ -99,6 +105,7 @@ namespace BeastBreaker.UI
         public void Clear()
         {
             details = null;
+            keywordRequest++;
             keywordPool.DespawnAll();
         }
     }

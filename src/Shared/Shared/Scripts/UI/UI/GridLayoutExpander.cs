@@ -46,11 +46,11 @@ namespace BeastBreaker.UI
 				return;
 			}
 
-			int divisiveUnits = (int)Mathf.Floor(maxWidth / minWidth);
+			int divisiveUnits = Mathf.Max(1, (int)Mathf.Floor(maxWidth / minWidth));
 			float maxSize = Mathf.Max(maxWidth / (divisiveUnits), minWidth);
 
 			// Account for spacing between cells
-			float nUnits = (int)Mathf.Floor(maxWidth / maxSize);
+			float nUnits = Mathf.Max(1, (int)Mathf.Floor(maxWidth / maxSize));
 			maxSize -= gridLayout.spacing.x / nUnits * (nUnits - 1f);
 			maxSize -= 1f; // buffer for rounding down
 
