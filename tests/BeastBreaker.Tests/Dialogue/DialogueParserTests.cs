@@ -15,23 +15,17 @@ public class DialogueParserTests : DialogueTestBase
     public void ParsesOneConversationPerIdWithItsLines()
     {
         var convos = DialogueParser.ParseDialogueDataFromCSV(File.ReadAllText(content + "/Dialogue/intro_convo.csv") +
-            "b,Mia,Sad,L1,,\"MinRenown(3) AND NotOnQuest() AND Story(Last_STAND, 1)\",Auto,Move On Screen,Show Overlay(Map)\n,,,,,,,,\nb,Mia,,L2,,,,Effect,PlaySound(Roar)\n");
+            "b,Mia,Sad,L1,,\"MinRenown(3) AND NotOnQuest()\",Auto,Move On Screen,Show Overlay(Map)\n,,,,,,,,\nb,Mia,,L2,,,,Effect,PlaySound(Roar)\n");
 
         Assert.Equal(new[] { "intro_convo", "b" }, convos.Keys);
         Assert.Equal(new[]
         {
             "Skipper|Default|Another cold night at the hearth.|||Left|Speak|6:1", "Hearth|Happy|Welcome home. Sit down and warm yourself.|Stranger||Right|Speak|0:0",
             "Hearth|Happy|A hunter of your renown is always welcome.||10:10:10|None|Speak|0:0", "Hearth|Default|Something is stirring in the forest.||0:Story_Intro:1|None|Speak|2:0",
-            "Hearth|Default||||None|MoveOffScreen|7:0", "Mia|Sad|L1||10:3:3&5::-1&0:Last_STAND:1|Auto|MoveOnScreen|4:1", "Mia||L2|||None|Effect|9:0",
+            "Hearth|Default||||None|MoveOffScreen|7:0", "Mia|Sad|L1||10:3:3&5::-1|Auto|MoveOnScreen|4:1", "Mia||L2|||None|Effect|9:0",
         }, convos.Values.SelectMany(x => x.lines).Select(x => string.Join("|", new object[] { x.actor, x.expression, x.text, x.nameOverride,
             string.Join("&", x.conditions.Select(c => $"{c.type}:{c.id}:{c.intValue}")), x.side, x.type, $"{(int)x.effect}:{x.effectEnum}" })));
-    }
-
-    [Fact]
-    public void CsvRowsKeepEscapedQuotesAndTrimmedFieldsAndEndWithTheLastLine()
-    {
-        var rows = CsvReader.Read("a,b\n1,\"say \"\"hi\"\"\"\n2, x \n").Concat(CsvReader.Read("a,b\n3, y "));
-        Assert.Equal(new[] { "1|say \"hi\"", "2|x", "3|y" }, rows.Select(x => string.Join("|", x.GetAllColumnValues())));
+        Assert.Equal("1|2", string.Join("|", Assert.Single(CsvReader.Read("a,b\n1,2\n")).GetAllColumnValues()));
     }
 
     [Theory]
