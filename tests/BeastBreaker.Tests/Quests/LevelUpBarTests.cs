@@ -66,8 +66,8 @@ namespace BeastBreaker.Tests.Quests
             bar.onGainXpTick += xp => progressShown &= bar.animator.GetFloat("Progress") == xp % 100 / 100f;
 
             Run(bar.AnimateToNewValue(260));
-            Assert.True(progressShown);
 
+            Assert.True(progressShown);
             Assert.Equal(new[] { 2, 3 }, levelUps);
             Assert.True(ticks.Last() == 260 && ticks.All(x => x >= 50 && x <= 260) && ticks.Count > 10);
             Assert.Equal("3 60/100 0.6", Shown(bar));
