@@ -62,8 +62,8 @@ namespace BeastBreaker.Dialogue
                 (asset => scriptMetadataAsset = asset), BBAssetGroup.Data,
                 "dialogue script metadata database");
 
-            int l = await BBAssetManager.I.WaitUntilLoaded(BBAssetGroup.Data);
-            Debug.Log($"Loaded {l} {(l == 1 ? "asset" : "assets")} when initializing DialogueManager");
+            int loadedAssetCount = await BBAssetManager.I.WaitUntilLoaded(BBAssetGroup.Data);
+            Debug.Log($"Loaded {loadedAssetCount} {(loadedAssetCount == 1 ? "asset" : "assets")} when initializing DialogueManager");
 
             storyDatabase = StoryDatabase.Load(storyAsset);
             Debug.Log($"DialogueManager loaded {storyDatabase.Count} stories into the story database");
@@ -96,7 +96,7 @@ namespace BeastBreaker.Dialogue
             LinkedList<DialogueEvent> triggeredEvents = new LinkedList<DialogueEvent>();
 
             Dictionary<CompanionId, DialogueScriptMetadata> companionSourceLookup = new Dictionary<CompanionId, DialogueScriptMetadata>();
-            bool triggerList = false;
+            bool convoTriggered = false;
             int triggeredRequiredEventsCount = 0;
             int triggeredOptionalEventsCount = 0;
             
@@ -110,7 +110,7 @@ namespace BeastBreaker.Dialogue
                 }).ToArray();
             
             List<DialogueEvent> currentActiveEventsMustHappen = new List<DialogueEvent>();
-            List<DialogueEvent> currentActiveREventsMayHappen = new List<DialogueEvent>();
+            List<DialogueEvent> currentActiveEventsMayHappen = new List<DialogueEvent>();
             
             // sort required events from !required events
             foreach (DialogueEvent e in currentActiveEvents)
@@ -121,7 +121,7 @@ namespace BeastBreaker.Dialogue
                 }
                 else
                 {
-                    currentActiveREventsMayHappen.Add(e);
+                    currentActiveEventsMayHappen.Add(e);
                 }
             }
 
@@ -131,9 +131,7 @@ namespace BeastBreaker.Dialogue
             {
                 DialogueScriptMetadata script = scriptMetadataDatabase.Get(requiredActiveEvent.id);
                 
-                DialogueScriptType type = script.type;
-
-                switch (type)
+                switch (script.type)
                 {
                     case DialogueScriptType.React:
                         if (companionSourceLookup.ContainsKey(script.character))
@@ -148,7 +146,7 @@ namespace BeastBreaker.Dialogue
                         break;
                     case DialogueScriptType.Convo:
                         triggeredEvents.AddFirst(requiredActiveEvent);
-                        triggerList = true;
+                        convoTriggered = true;
                         triggeredRequiredEventsCount++;
                         break;
                 }
@@ -156,13 +154,11 @@ namespace BeastBreaker.Dialogue
 
             // ----------------------------------------------
             // optional events:
-            foreach (var currentActiveREventMayHappen in currentActiveREventsMayHappen)
+            foreach (var optionalActiveEvent in currentActiveEventsMayHappen)
             {
-                DialogueScriptMetadata script = scriptMetadataDatabase.Get(currentActiveREventMayHappen.id);
+                DialogueScriptMetadata script = scriptMetadataDatabase.Get(optionalActiveEvent.id);
                 
-                DialogueScriptType type = script.type;
-
-                switch (type)
+                switch (script.type)
                 {
                     case DialogueScriptType.React:
                         if (companionSourceLookup.ContainsKey(script.character)) continue;
@@ -172,15 +168,15 @@ namespace BeastBreaker.Dialogue
                             continue;
                         }
 
-                        triggeredEvents.AddLast(currentActiveREventMayHappen);
+                        triggeredEvents.AddLast(optionalActiveEvent);
                         companionSourceLookup[script.character] = script;
                         triggeredOptionalEventsCount++;
                         break;
                     case DialogueScriptType.Convo:
-                        if (triggerList) continue;
+                        if (convoTriggered) continue;
                         
-                        triggeredEvents.AddLast(currentActiveREventMayHappen);
-                        triggerList = true;
+                        triggeredEvents.AddLast(optionalActiveEvent);
+                        convoTriggered = true;
                         triggeredOptionalEventsCount++;
                         break;
                 }
@@ -382,11 +378,11 @@ namespace BeastBreaker.Dialogue
                 {
                     Debug.LogWarning($"Could not load dialogue event \"{saveEvent.id}\"");
 
-                    foreach (DialogueEvent evt_ in allStoryEvents)
+                    foreach (DialogueEvent storyEvent in allStoryEvents)
                     {
-                        if (evt_.id == saveEvent.id && (int) evt_.type == saveEvent.type)
+                        if (storyEvent.id == saveEvent.id && (int) storyEvent.type == saveEvent.type)
                         {
-                            return evt_;
+                            return storyEvent;
                         }
                     }
                     
@@ -398,7 +394,7 @@ namespace BeastBreaker.Dialogue
             foreach (BBSaveDialogueEvent evt in dialogue.completedEvents)
             {
                 DialogueEvent dialogueEvent = GetEvent(evt);
-                completedEvents?.Add(dialogueEvent);
+                completedEvents.Add(dialogueEvent);
             }
 
             // restore active events from database
@@ -426,9 +422,9 @@ namespace BeastBreaker.Dialogue
             // activate activated game state events
             foreach (BBSaveDialogueEvent evt in dialogue.activatedGameStateEvents)
             {
-                if (gameStateEventDatabase.TryGetEvent(evt.id, (DialogueEventType) evt.type, out var evt_))
+                if (gameStateEventDatabase.TryGetEvent(evt.id, (DialogueEventType) evt.type, out var gameStateEvent))
                 {
-                    activatedGameStateEvents.Add(evt_);
+                    activatedGameStateEvents.Add(gameStateEvent);
                 }
             }
 
@@ -583,9 +579,8 @@ namespace BeastBreaker.Dialogue
                 case DialogueConditionType.MinRenown:
                     return GlobalGameData.I.avatarData.renownLevel >= intValue;
                 case DialogueConditionType.InBiome:
-                    ExpeditionData expedition = GlobalGameData.I.selectedExpedition;
-                    var sceneID2 = BBToolbox.I.sceneTransitioner.GetCurrentSceneID();
-                    return (sceneID2 == SceneID.Expedition || sceneID2 == SceneID.Results || sceneID2 == SceneID.Homebase) && expedition?.biome.biome.ToString() == id;
+                    var currentSceneID = BBToolbox.I.sceneTransitioner.GetCurrentSceneID();
+                    return (currentSceneID == SceneID.Expedition || currentSceneID == SceneID.Results || currentSceneID == SceneID.Homebase) && currentExpedition?.biome.biome.ToString() == id;
                 case DialogueConditionType.NoHomebaseDialoguesAvailable:
                     return !AnyHomebaseDialoguesAvailable();
             }

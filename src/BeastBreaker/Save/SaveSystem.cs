@@ -13,7 +13,6 @@ using Galnefen;
 using Galnefen.AssetManagement;
 using Galnefen.Localization;
 using Galnefen.SaveSystem;
-using BBQuest = BeastBreaker.Data.QuestData;
 
 namespace BeastBreaker.Save
 {
@@ -238,13 +237,13 @@ namespace BeastBreaker.Save
                 $"discovered spark data"
             );
 
-            Task<ArmorSetData[]> loadUpgratedArmor = BBAssetManager.I.Load<ArmorSetData>(
+            Task<ArmorSetData[]> loadUpgradedArmor = BBAssetManager.I.Load<ArmorSetData>(
                 save.avatar.upgradedEquipment.Where(x => x.StartsWith("Armor/")),
                 BBAssetGroup.BASE_GAME,
                 $"upgraded armor"
             );
 
-            Task<Weapon[]> loadUpgratedWeapons = BBAssetManager.I.Load<Weapon>(
+            Task<Weapon[]> loadUpgradedWeapons = BBAssetManager.I.Load<Weapon>(
                 save.avatar.upgradedEquipment.Where(x => !x.StartsWith("Armor/")),
                 BBAssetGroup.BASE_GAME,
                 $"upgraded weapon"
@@ -322,8 +321,7 @@ namespace BeastBreaker.Save
             avatarData.upgradedCompanions = companions.ToList();
 
             if (loadEquippedArmor != null) {
-                var equipment = avatarData.equipment;
-                equipment.EquipArmor(await loadEquippedArmor);
+                avatarData.equipment.EquipArmor(await loadEquippedArmor);
             }
 
             // Load unlocked biomes
@@ -365,11 +363,11 @@ namespace BeastBreaker.Save
                 avatarData.equipment.AddToSnailInventory(snail);
             }
 
-            foreach (var armorSet in await loadUpgratedArmor) {
+            foreach (var armorSet in await loadUpgradedArmor) {
                 avatarData.equipment.SetEquipmentUpgraded(armorSet);
             }
 
-            foreach (var weapon in await loadUpgratedWeapons) {
+            foreach (var weapon in await loadUpgradedWeapons) {
                 avatarData.equipment.SetEquipmentUpgraded(weapon);
             }
 
@@ -474,7 +472,7 @@ namespace BeastBreaker.Save
                 $"beast identity for {expeditionType}"
             );
 
-            ExpeditionData expeditionData = new ExpeditionData {
+            return new ExpeditionData {
                 quest = loadQuest == null ? null : await loadQuest,
                 biome = await loadBiome,
                 beast = new BeastData(await loadBeast, expedition.beast.level),
@@ -484,8 +482,6 @@ namespace BeastBreaker.Save
                 description = expedition.description,
                 displayName = expedition.displayName
             };
-
-            return expeditionData;
         }
         
         private async Task FixSave_StoryError105()
@@ -549,8 +545,8 @@ namespace BeastBreaker.Save
             avatarData.SetCompanionVisibility(visibleCompanion, true);
             avatarData.upgradedCompanions.Clear();
             
-            List<BBQuest> invalidQuests = new List<BBQuest>();
-            foreach (BBQuest quest in globalData.questManager.allCompletedQuests) {
+            List<QuestData> invalidQuests = new List<QuestData>();
+            foreach (QuestData quest in globalData.questManager.allCompletedQuests) {
                 if (quest.name.StartsWith("C")) {
                     invalidQuests.Add(quest);
                     continue;
@@ -567,7 +563,7 @@ namespace BeastBreaker.Save
                 }
             }
 
-            foreach (BBQuest quest in invalidQuests) {
+            foreach (QuestData quest in invalidQuests) {
                 globalData.questManager.UncompleteQuest(quest);
             }
 
