@@ -43,23 +43,23 @@ namespace BeastBreaker.Characters
 				transform.localScale = new Vector3(facingRight ? 1 : -1, 1, 1);
 			
 			var expressionTransform = transform.Find(expression);
-			var spriteCollection = expressionTransform != null ? expressionTransform.gameObject : unknownExpression;
+			var expressionObject = expressionTransform != null ? expressionTransform.gameObject : unknownExpression;
 			
 			if (expressionTransform == null)
 				Debug.LogWarning($"Could not find a CharacterSprite expression named '{expression}' inside of {name}!");
 
-			if (spriteCollection != lastExpression)
+			if (expressionObject != lastExpression)
 			{
 				if (lastExpression != null)
 					lastExpression.SetActive(false);
 				
-				spriteCollection.GetComponent<RectTransform>().pivot = new Vector3(0.5f, atEyeLevel ? eyeLevelAnchor : 0f);
-				spriteCollection.SetActive(true);	
+				expressionObject.GetComponent<RectTransform>().pivot = new Vector3(0.5f, atEyeLevel ? eyeLevelAnchor : 0f);
+				expressionObject.SetActive(true);	
 
-				foreach (var renderer in spriteCollection.GetComponentsInChildren<CharacterSprite>(true))
+				foreach (var renderer in expressionObject.GetComponentsInChildren<CharacterSprite>(true))
 					renderer.gameObject.SetActive(true);
 
-				lastExpression = spriteCollection;
+				lastExpression = expressionObject;
             }
         }
 

@@ -51,10 +51,10 @@ namespace BeastBreaker.DebugTools
 
         private void OnDestroy()
         {
-            foreach (var tool in toolViews)
+            foreach (var toolView in toolViews)
             {
-                tool.onClicked -= OnToolViewClicked;
-                tool.onToggled -= OnToolViewToggled;
+                toolView.onClicked -= OnToolViewClicked;
+                toolView.onToggled -= OnToolViewToggled;
             }
             
             GalnefenInput.I.RemoveDisableRequest();

@@ -63,11 +63,11 @@ namespace BeastBreaker.DebugTools
 		private void DrawCharacters()
 		{
 			var gameData = GlobalGameData.I;
-			var visibilityOverrideIds = gameData.avatarData.companionVisibilityOverride.Keys;
-			var usabilityOverrideIds = gameData.avatarData.companionUsabilityOverride.Keys;
-			var ids = gameData.avatarData.unlockedCompanions.Union(visibilityOverrideIds).Union(usabilityOverrideIds);
+			var visibilityOverrideCompanions = gameData.avatarData.companionVisibilityOverride.Keys;
+			var usabilityOverrideCompanions = gameData.avatarData.companionUsabilityOverride.Keys;
+			var companions = gameData.avatarData.unlockedCompanions.Union(visibilityOverrideCompanions).Union(usabilityOverrideCompanions);
 
-			foreach (CompanionData data in ids)
+			foreach (CompanionData data in companions)
 			{
 				GUILayout.BeginHorizontal();
 				GUILayout.Label(data.id.ToString(), GUILayout.ExpandWidth(true));

@@ -30,11 +30,11 @@ namespace BeastBreaker.Dialogue
 
         public DialogueStory Get(string id)
         {
-            if (!stories.TryGetValue(id, out var script)) {
+            if (!stories.TryGetValue(id, out var story)) {
                 throw new System.Exception("No Story with id " + id + " exists!");
             }
 
-            return script;
+            return story;
         }
 
         public void Add(DialogueStory story)

@@ -25,8 +25,8 @@ namespace BeastBreaker.Shared
                 section = new TooltipSection();
                 section.title = "Battle Ability";
                 string battleAbilityName = isUpgraded ? data.battleAbilityName + "+" : data.battleAbilityName;
-                string battleAbiltyString = isUpgraded ? data.battleAbilityUpgradedDescription : data.battleAbilityDescription;
-                section.description = $"<b>{battleAbilityName}:</b> {battleAbiltyString}";
+                string battleAbilityString = isUpgraded ? data.battleAbilityUpgradedDescription : data.battleAbilityDescription;
+                section.description = $"<b>{battleAbilityName}:</b> {battleAbilityString}";
                 detail.sections.Add( section );
             }
 

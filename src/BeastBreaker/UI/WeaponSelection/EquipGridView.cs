@@ -60,7 +60,7 @@ namespace BeastBreaker.UI.WeaponSelection
                 ui.Hide();
             }
             
-            var debugWeapons = new List<Weapon>();
+            var shownWeapons = new List<Weapon>();
             
             var equipmentData = GlobalGameData.I.avatarData.equipment;
             var selectedWeaponType = equipmentData.selectedWeapon;
@@ -91,7 +91,7 @@ namespace BeastBreaker.UI.WeaponSelection
             activeWeaponViews = new List<WeaponView>();
             foreach (var equippedWeaponSlot in equippedWeaponSlots)
             {
-                if (debugWeapons.Contains(equippedWeaponSlot.weapon)) continue;
+                if (shownWeapons.Contains(equippedWeaponSlot.weapon)) continue;
 
                 switch (equippedWeaponSlot.weapon.size)
                 {
@@ -128,7 +128,7 @@ namespace BeastBreaker.UI.WeaponSelection
                         usedSlots[equippedWeaponSlot.slot + equippedWeaponSlot.index] = true;
                         break;
                 }
-                debugWeapons.Add(equippedWeaponSlot.weapon);
+                shownWeapons.Add(equippedWeaponSlot.weapon);
             }
 
 
