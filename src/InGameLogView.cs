@@ -43,7 +43,7 @@ public class InGameLogView : MonoBehaviour
         const int PADDING = 50;
         const int WIDTH = 300;
 
-        GUILayout.BeginArea(new Rect(Screen.width - WIDTH, PADDING, 300, Screen.height - (PADDING + 10)));
+        GUILayout.BeginArea(new Rect(Screen.width - WIDTH, PADDING, WIDTH, Screen.height - (PADDING + 10)));
         scrollPosition = GUILayout.BeginScrollView(scrollPosition, false, false);
 
         GUILayout.BeginVertical(windowStyle);

@@ -238,7 +238,7 @@ namespace BeastBreaker
             {
                 instance.getVolume(out var currentVolume);
 
-                while (instance.isValid() && (volume > currentVolume && currentVolume < volume || volume < currentVolume && currentVolume > volume))
+                while (instance.isValid() && (volume > currentVolume || volume < currentVolume))
                 {
                     currentVolume = UnityEngine.Mathf.MoveTowards(currentVolume, volume, UnityEngine.Time.deltaTime);
                     instance.setVolume(currentVolume);

@@ -127,7 +127,7 @@ namespace Galnefen
                 }
 
                 // Level text
-                if (levelField != null && gameObject.activeInHierarchy)
+                if (levelField != null)
                 {
                     levelField.text = HandleTextReplacement(levelText, values);
                 }
@@ -248,8 +248,6 @@ namespace Galnefen
                 {
                     return;
                 }
-
-                tempValues = default;
             }
 
             SetValue(goalXp);
@@ -326,8 +324,6 @@ namespace Galnefen
                 {
                     return;
                 }
-
-                tempValues = default;
             }
 
             SetValue(goalXp);

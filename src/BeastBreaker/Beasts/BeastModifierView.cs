@@ -11,7 +11,7 @@ namespace BeastBreaker.Beasts {
     public class BeastModifierView : MonoBehaviour {
 
         [Cached( CacheMode.Optional )]
-        public global::Galnefen.Localization.TextView textStringEvent;
+        public TextView textStringEvent;
         [Header("Base Strings")]
         public string unknownString;
         public string strongVsString;

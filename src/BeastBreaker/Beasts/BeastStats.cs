@@ -1,6 +1,7 @@
 using BeastBreaker.Resources;
 using BeastBreaker.Data;
 using UnityEngine;
+using Shared;
 
 namespace BeastBreaker.Beasts {
     public class BeastStats {
@@ -24,19 +25,19 @@ namespace BeastBreaker.Beasts {
 
         public BeastStats( BeastIdentity beastIdentity, int level ) {
             if( GlobalGameData.I.avatarData.isNewGamePlus ) {
-                level += 10;
+                level += NewGamePlus.BeastLevelBonus;
             }
             var minRam = beastIdentity.lowRamException ? 1 : kDefaultMinRam;
 
             var beastStrength = beastIdentity.baseStr + Mathf.FloorToInt( beastIdentity.strPerLevel * level );
             var beastDefense = beastIdentity.baseDef + Mathf.FloorToInt( beastIdentity.defPerLevel * level );
             var beastAggroNatural = beastIdentity.baseAgg + Mathf.FloorToInt( beastIdentity.aggPerLevel * level );
-            var beastAggroWithFatiguePenalty = Mathf.Max( minRam, beastAggroNatural );
+            var beastAggro = Mathf.Max( minRam, beastAggroNatural );
             
             this.level = new Resource( level, -1, false );
             this.strength = new Resource( beastStrength, -1, false );
             this.defense = new Resource( beastDefense, -1, false );
-            this.aggro = new Resource( beastAggroWithFatiguePenalty, -1, false );
+            this.aggro = new Resource( beastAggro, -1, false );
         }
     }
 }

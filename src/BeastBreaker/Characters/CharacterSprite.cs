@@ -46,9 +46,7 @@ namespace BeastBreaker.Characters
 
 		public async Task<Sprite> Preload(CharacterSpriteCollection collection)
 		{
-			var sprite = await BBAssetManager.I.Load<Sprite>(this.sprite, collection.assetGroup, $"character sprite \"{transform.parent.name}/{name}\"");
-
-			return sprite;
+			return await BBAssetManager.I.Load<Sprite>(this.sprite, collection.assetGroup, $"character sprite \"{transform.parent.name}/{name}\"");
 		}
 	}
 }

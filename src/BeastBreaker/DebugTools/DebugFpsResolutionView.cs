@@ -35,7 +35,7 @@ namespace BeastBreaker.DebugTools
 
         void OnChangeScreenSize()
         {
-            resolution = $"{Screen.currentResolution.ToString()}";
+            resolution = Screen.currentResolution.ToString();
             Refresh();
         }
     }

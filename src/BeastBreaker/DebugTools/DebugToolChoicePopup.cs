@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Galnefen;
-using WaitForSecondsRealtime = UnityEngine.WaitForSecondsRealtime;
 
 namespace BeastBreaker.DebugTools
 {

@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Galnefen;
-using WaitForSecondsRealtime = UnityEngine.WaitForSecondsRealtime;
 
 namespace BeastBreaker.DebugTools
 {

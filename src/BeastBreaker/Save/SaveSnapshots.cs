@@ -21,9 +21,7 @@ namespace BeastBreaker.Save
         {
             if (snapshot != null)
             {
-                string lowerSnapshot = snapshot;
-
-                switch (lowerSnapshot)
+                switch (snapshot)
                 {
                     case "HomeBase":
                         return await BBAssetManager.I.Load<Sprite>(homeBaseSnapshot, BBAssetGroup.LEVEL,

@@ -83,8 +83,7 @@ namespace BeastBreaker.Shared
 
         private async Task LoadEquipment( Recipe recipe, int index )
         {
-            Equipment equipment = await BBAssetManager.I.Load<Equipment>( recipe.equipmentReference, BBAssetGroup.Data, $"equipment data for recipe at index {index} in \"{name}\" crafting recipes" );
-            recipe.equipment = equipment;
+            recipe.equipment = await BBAssetManager.I.Load<Equipment>( recipe.equipmentReference, BBAssetGroup.Data, $"equipment data for recipe at index {index} in \"{name}\" crafting recipes" );
         }
 
         public Recipe FindMatch( params SparkData[] sparks )

@@ -29,13 +29,11 @@ namespace BeastBreaker.Shared
         {
             completedQuests = new HashSet<QuestData>();
 
-            List<string> finalQuests = new List<string>();
+            finalQuests = new List<string>();
             finalQuests.Add( "Q25_FinalBoss" );
             finalQuests.Add( "Q25b_FinalBoss" );
             finalQuests.Add( "Q25c_FinalBoss" );
             finalQuests.Add( "Q25d_FinalBoss" );
-
-            this.finalQuests = finalQuests;
         }
 
         public async Task Init()

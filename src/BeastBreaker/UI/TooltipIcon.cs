@@ -75,7 +75,7 @@ namespace BeastBreaker.UI
                     tooltip.Show(tooltipDetail);
                     tooltip.hoverPopup.AttachTo(topTooltipPoint);
                 }
-                else if (screenPoint.x > Screen.width * 0.5f)
+                else if (screenPoint.x > Screen.width * RIGHT_THRESHOLD)
                 {
                     tooltip = Instantiate(leftTooltipPrefab, leftTooltipPoint, false);
                     tooltip.Show(tooltipDetail);

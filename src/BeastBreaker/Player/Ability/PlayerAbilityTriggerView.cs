@@ -28,7 +28,7 @@ namespace BeastBreaker.Player.Ability {
         }
         [SerializeField] TriggerData[] triggerData;
 
-        public void Refresh( AbilityData abilityData, global::BeastBreaker.Data.AbilityData.TooltipData tooltipData, bool isUpgraded ) {
+        public void Refresh( AbilityData abilityData, AbilityData.TooltipData tooltipData, bool isUpgraded ) {
             var data = triggerData.FirstOrDefault( x => x.trigger == tooltipData.trigger );
             if( data == null ) {
                 throw new NotImplementedException( $"No trigger data setup for {tooltipData.trigger}!" );
@@ -39,7 +39,6 @@ namespace BeastBreaker.Player.Ability {
             
             nameText.localizedString = data.nameString;
             descriptionText.localizedString = AbilityTextUtil.BuildTooltipString( abilityData, tooltipData.GetText( isUpgraded ), isUpgraded );
-            descriptionText.localizedString = descriptionText.localizedString;
             header.SetActive( data.trigger != AbilityTrigger.Strike );
         }
     }
