@@ -5,12 +5,12 @@ namespace Unity.Properties.Generated
         public BeastBreaker_Dialogue_StoryDatabase_PropertyBag()
         {
             Unity.Properties.PropertyBag.RegisterDictionary<global::BeastBreaker.Dialogue.StoryDatabase, System.Collections.Generic.Dictionary<System.String, global::BeastBreaker.Dialogue.DialogueStory>, string, global::BeastBreaker.Dialogue.DialogueStory>();
-            AddProperty(new stories());
+            AddProperty(new stories_Property());
         }
 
-        class stories : ReflectedMemberProperty<global::BeastBreaker.Dialogue.StoryDatabase, System.Collections.Generic.Dictionary<System.String, global::BeastBreaker.Dialogue.DialogueStory>>
+        class stories_Property : ReflectedMemberProperty<global::BeastBreaker.Dialogue.StoryDatabase, System.Collections.Generic.Dictionary<System.String, global::BeastBreaker.Dialogue.DialogueStory>>
         {
-            public stories () : base(typeof(global::BeastBreaker.Dialogue.StoryDatabase).GetField("stories", (global::System.Reflection.BindingFlags.Instance| global::System.Reflection.BindingFlags.NonPublic))) {}
+            public stories_Property () : base(typeof(global::BeastBreaker.Dialogue.StoryDatabase).GetField("stories", (global::System.Reflection.BindingFlags.Instance| global::System.Reflection.BindingFlags.NonPublic))) {}
         }
     }
 }
