@@ -1,4 +1,4 @@
-// Stand-in for Unity.Properties' ReflectedMemberProperty: a propertyInfo backed by a fieldInfo or C# propertyInfo, read and written by reflection.
+// Stand-in for Unity.Properties' ReflectedMemberProperty: a property backed by a field or C# property, read and written by reflection.
 using System.Reflection;
 
 namespace Unity.Properties

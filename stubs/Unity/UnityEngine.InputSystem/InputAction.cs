@@ -44,8 +44,7 @@ namespace UnityEngine.InputSystem
         {
             if (!enabled) return;
             performedFrame = Time.frameCount;
-            var context = new CallbackContext { action = this };
-            performed?.Invoke(context);
+            performed?.Invoke(new CallbackContext { action = this });
         }
     }
 }

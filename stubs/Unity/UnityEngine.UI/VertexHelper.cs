@@ -1,14 +1,17 @@
-// Stand-in for UnityEngine.UI.VertexHelper and UIVertex: the vertex list a Graphic fills in OnPopulateMesh.
+// Stand-in for UnityEngine.UI.VertexHelper and UnityEngine.UIVertex: the vertex list a Graphic fills in OnPopulateMesh.
 using System.Collections.Generic;
 
-namespace UnityEngine.UI
+namespace UnityEngine
 {
     public struct UIVertex
     {
         public Vector3 position;
         public Vector3 normal;
     }
+}
 
+namespace UnityEngine.UI
+{
     public class VertexHelper
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();

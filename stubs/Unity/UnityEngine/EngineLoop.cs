@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop (host-only API, see notes/host-api.md): frames, life cycle messages, coroutines, the SynchronizationContext.
+// Stand-in for Unity's player loop (host-only API, see README.md): frames, life cycle messages, coroutines, the SynchronizationContext.
 using System;
 using System.Collections;
 using System.Collections.Generic;
