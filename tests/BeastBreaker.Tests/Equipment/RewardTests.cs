@@ -58,7 +58,7 @@ public class RewardTests : UiTest
         happy.AddComponent<CharacterSprite>().sprite = Ref("GrannyHappy");
         Add<CharacterSpriteCollection>(sprites);
         Addressables.AddToCatalog("Sprites/Granny", sprites);
-        var weaponType = Make<WeaponTypeUnlockView>(root);
+        var weaponTypeView = Make<WeaponTypeUnlockView>(root);
         var biomeView = Make<BiomeUnlockView>(root);
         var grannyView = Make<CompanionUnlockView>(root);
         var sparks = Make<SparkCountUnlockView>(root);
@@ -67,14 +67,14 @@ public class RewardTests : UiTest
         sparks.level3Text = companions.level3Text = "Three";
         root.SetActive(true);
 
-        Resolve(weaponType, "Hammer");
+        Resolve(weaponTypeView, "Hammer");
         Resolve(biomeView, biome.address);
         Resolve(grannyView, granny.address);
         Resolve(sparks, "2");
         Resolve(companions, "3");
         Resolve(sparks, "4");
 
-        Assert.Equal(("Hammer", "Hammer"), (Text(weaponType.nameField), weaponType.icon.sprite.name));
+        Assert.Equal(("Hammer", "Hammer"), (Text(weaponTypeView.nameField), weaponTypeView.icon.sprite.name));
         Assert.Equal(("Deep Forest", "ForestBG"), (Text(biomeView.nameField), biomeView.image.sprite.name));
         var expression = grannyView.characterParent.GetComponentInChildren<CharacterSpriteCollection>(true).transform.Find("Happy");
         Assert.Equal(("Granny Smith", "GrannyHappy"), (Text(grannyView.nameField), expression.GetComponent<Image>().sprite.name));

@@ -11,7 +11,7 @@ using static BeastBreaker.Tests.Quests.Kit;
 
 namespace BeastBreaker.Tests.Quests
 {
-    public class BeastTests : IssueTest
+    public class BeastTests : NoLoggedExceptionTest
     {
         static ResourceView Resource(Transform parent)
         {

@@ -20,7 +20,7 @@ using static BeastBreaker.Tests.Quests.Kit;
 
 namespace BeastBreaker.Tests.Quests
 {
-    public class CraftingTests : IssueTest
+    public class CraftingTests : NoLoggedExceptionTest
     {
         readonly SparkData fire, water, earth;
         readonly Weapon sword, axe;

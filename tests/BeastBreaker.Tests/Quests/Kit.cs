@@ -62,7 +62,7 @@ namespace BeastBreaker.Tests.Quests
     }
 
     // Fails a test whose run logged an exception (async void methods log theirs)
-    public abstract class IssueTest : GameTest
+    public abstract class NoLoggedExceptionTest : GameTest
     {
         public override void Dispose()
         {

@@ -10,7 +10,7 @@ using static BeastBreaker.Tests.Quests.Kit;
 
 namespace BeastBreaker.Tests.Quests
 {
-    public class LevelUpBarTests : IssueTest
+    public class LevelUpBarTests : NoLoggedExceptionTest
     {
         readonly List<int> ticks = new List<int>(), levelUps = new List<int>();
 

@@ -7,7 +7,7 @@ using static BeastBreaker.Tests.Quests.Kit;
 
 namespace BeastBreaker.Tests.Quests
 {
-    public class QuestManagerTests : IssueTest
+    public class QuestManagerTests : NoLoggedExceptionTest
     {
         [Fact]
         public void NewGameOpensVisibleQuestsAndCompletingOneGrantsItsRewards()

@@ -48,7 +48,7 @@ namespace BeastBreaker.Tests.Sound
             menu.musicSlider.value = 0f;
             Assert.Equal(0.3f, Bus("bus:/Music"));
 
-            UnityEngine.EngineLoop.Reset();
+            EngineLoop.Reset();
             SoundController.I.SetVolume(SoundBus.Music, 1f);
             SettingsScene();
             Frames(1);
